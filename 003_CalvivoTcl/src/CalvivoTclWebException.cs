@@ -1,0 +1,17 @@
+using System;
+using System.Net;
+
+namespace CalvivoTcl {
+	/// <summary>
+	/// Web request failure that can also carry the HTTP status code and description of the
+	/// response.
+	/// </summary>
+	public class CalvivoTclWebException : Exception {
+		#region extra exceptio diagnostics
+		public HttpStatusCode StatusCode { get; set; }
+		public String StatusDescription { get; set; }
+		#endregion//extra exceptio diagnostics
+		public CalvivoTclWebException (String s) : base (s) {
+		}
+	}
+}
