@@ -35,6 +35,14 @@ namespace TalteNia
         [DataMember]
         [CalvivoTclField("prop", CalvivoTclInterfaceFieldType.TclListOfTclLists, typeof(InServTemplatekValItem))]
         public List<InServTemplatekValItem> properties { get; set; }
+
+        // Field names follow the server's spelling, including "snaphotSpace".
+        [CalvivoTclField("cpg")]
+        [DataMember] public string cpg{get;set;} //"CPG"
+        [CalvivoTclField("snaphotSpace")][DataMember] public string snaphotSpace{get;set;} //"SA"
+        [DataMember] [CalvivoTclField("snapshotStartAdr")] public string snapshotStartAdr{get;set;} //"SA Start"
+        [CalvivoTclField("userSpace")][DataMember] public string userSpace{get;set;} //"SD
+        [DataMember] [CalvivoTclField("userSpaceStartAdr")]public string userSpaceStartAdr {get;set;} //"SD Start"
     }
 
     [DataContract]

@@ -475,12 +475,6 @@ namespace TalteNia
     }
 
     /// <summary>
-    /// AccessToken is pinned to 0 so it is the default when PassType is not set; Password follows
-    /// as 1. Reordering the members changes the numbers clients send.
-    /// </summary>
-    [DataContract] public enum PasswordType { AccessToken=0, Password }
-
-    /// <summary>
     /// Login details passed to the service; PassType says whether Password holds a password or an
     /// access token.
     /// </summary>
@@ -493,12 +487,6 @@ namespace TalteNia
         [DataMember] public bool UseSSL;
         [DataMember] public string Signature;
     }
-
-    /// <summary>
-    /// VV is pinned to 0 and is the default VcType; the other members follow in order, so
-    /// reordering changes their values on the wire.
-    /// </summary>
-    [DataContract] public enum VCTYPE{ VV=0, WaitThenPerform, Discard}
 
     /// <summary>
     /// Settings for a virtual copy request; the dictionary starts empty so entries can be added
@@ -536,25 +524,6 @@ namespace TalteNia
         [DataMember] public InServVC oInServVC;
         [DataMember] public ResponseHeader RespHeader = new ResponseHeader();
     }
-
-   /// <summary>
-   /// Field names follow the server's spelling, including "snaphotSpace"; correcting the spelling
-   /// on the Tcl side would stop that field from mapping.
-   /// </summary>
-   [CalvivoTclInterface("templatesInfo")]
-   [DataContract] public class InServTemplate {
-        [CalvivoTclField("cpg")]
-        [DataMember] public string cpg{get;set;} //"CPG"
-        [CalvivoTclField("snaphotSpace")][DataMember] public string snaphotSpace{get;set;} //"SA"
-        [DataMember] [CalvivoTclField("snapshotStartAdr")] public string snapshotStartAdr{get;set;} //"SA Start"
-        [CalvivoTclField("userSpace")][DataMember] public string userSpace{get;set;} //"SD
-        [DataMember] [CalvivoTclField("userSpaceStartAdr")]public string userSpaceStartAdr {get;set;} //"SD Start"
-
-
-
-   }
-
-
 
    /// <summary>
    /// Holds zero or more templates in the array, with the shared response header created up front.

@@ -163,7 +163,7 @@ namespace CalvivoTcl
                 VerifyTclOutput(tList,2, "0", "CalvivoTcl prompt not found. Got this: " + tList.OriginalString);
 
                 // Step 2: Login to the device
-                string cmd = "{" + User + " " + Password + ((passType == TalteNia.PasswordType.encrypted) ? " encrypted}" : " unencrypted}");
+                string cmd = "{" + User + " " + Password + ((passType == TalteNia.PasswordType.InServEncrypt) ? " encrypted}" : " unencrypted}");
                 tList = ExecuteCalvivoTclCommand(cmd);
                 VerifyTclOutput(tList, 2, "0", "Login command did not return expectecd output: " + tList.OriginalString);
                 if (tList[1].Contains("Invalid user or password."))
@@ -449,7 +449,7 @@ namespace CalvivoTcl
             string vlunArg = "";
             if (!String.IsNullOrEmpty(arg))
             {
-                vlunArg = arg.Replace(VLUNOPTION.t.ToString(), " -t ");
+                vlunArg = arg.Replace(VLUNOPTION.Template.ToString(), " -t ");
             }
 
             if (String.IsNullOrEmpty(sHostName))
@@ -704,8 +704,8 @@ namespace CalvivoTcl
             string cmd = "{creategroupsv " + (string.IsNullOrEmpty(sComment) ? "" : " -comment \"" + sComment + "\"")
                     + (expireTime > 0 ? " -exp " + expireTime.ToString() : "")
                     + (retainTime > 0 ? " -retain " + retainTime.ToString() : "")
-                    + (vcType == VCTYPE.ro ? " -ro " : " ")
-                    + ((vcType == VCTYPE.ro && noBlocking == true) ? " -noblock " : " ")
+                    + (vcType == VCTYPE.RO ? " -ro " : " ")
+                    + ((vcType == VCTYPE.RO && noBlocking == true) ? " -noblock " : " ")
                     + sVolList
                     + "}";
 

@@ -76,11 +76,11 @@ namespace CalvivoTcl
 
                     switch (PInfo.CalvivoTclFiledAttr.CalvivoTclFieldType)
                     {
-                        case CalvivoTclInterfaceFieldType.CalvivoTclUnParseableString:
+                        case CalvivoTclInterfaceFieldType.Scalar:
                             PInfo.Prop.SetValue(retObj, tclList[index], null);
                             break;
                            
-                        case CalvivoTclInterfaceFieldType.CalvivoTclEmbeddedObject:
+                        case CalvivoTclInterfaceFieldType.TclList:
                             TclList tT = new TclList(tclList[index]);
                             if (!tT.IsEmpty)
                             {
@@ -89,7 +89,7 @@ namespace CalvivoTcl
                             }
                             break;
 
-                        case CalvivoTclInterfaceFieldType.CalvivoTclEmbeddedObjectListProcessing:
+                        case CalvivoTclInterfaceFieldType.ArrayList:
                             TclList tT1 = new TclList(tclList[index]);
                             if (!tT1.IsEmpty)
                             {
@@ -103,7 +103,7 @@ namespace CalvivoTcl
                             }
                             break;
 
-                        case CalvivoTclInterfaceFieldType.CalvivoTclArrayEmbedObject:
+                        case CalvivoTclInterfaceFieldType.FixedLengthInlineArrayOfTclLists:
                             if (PInfo.CalvivoTclFiledAttr.MaxNumElements == 0)
                                 throw (new Exception("PopulateInServObject: MaxNumElements = 0 for array subtype"));
 
@@ -123,7 +123,7 @@ namespace CalvivoTcl
                             PInfo.Prop.SetValue(retObj, go, null);
                             break;
 
-                        case CalvivoTclInterfaceFieldType.CalvivoTclArrayEmbedObjectMulti:
+                        case CalvivoTclInterfaceFieldType.VariableLengthInlineTclListOfTclLists:
                             Type sgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
                             object sgo = Activator.CreateInstance(sgt);
                             // Consumes every position from index to the end of the list, so such a
@@ -140,7 +140,7 @@ namespace CalvivoTcl
                             PInfo.Prop.SetValue(retObj, sgo, null);
                             break;
 
-                        case CalvivoTclInterfaceFieldType.CalvivoTclArrayEmbedObjectMultiSpecial:
+                        case CalvivoTclInterfaceFieldType.SpecialField_GetHostPStart:
                             Type pgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
                             object pgo = Activator.CreateInstance(pgt);
 
@@ -170,13 +170,13 @@ namespace CalvivoTcl
                             PInfo.Prop.SetValue(retObj, pgo, null);
                             break;
 
-                        case CalvivoTclInterfaceFieldType.CalvivoTclEmbeddedDetailObject:
+                        case CalvivoTclInterfaceFieldType.SpecialField_GetRCopyGroupVvData:
                             // Always starts at position 1 regardless of the mapped index, then
                             // shares the multi-array handling.
                             index = 1;
-                            goto case CalvivoTclInterfaceFieldType.CalvivoTclArrayEmbedObjectMulti;
+                            goto case CalvivoTclInterfaceFieldType.VariableLengthInlineTclListOfTclLists;
 
-                        case CalvivoTclInterfaceFieldType.CalvivoTclEmbeddedObjectList:
+                        case CalvivoTclInterfaceFieldType.TclListOfTclLists:
                             Type loT = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
                             object iO = Activator.CreateInstance(loT);
                             TclList vT = new TclList(tclList[index]);
@@ -195,7 +195,7 @@ namespace CalvivoTcl
                             }
                             break;
 
-                        case CalvivoTclInterfaceFieldType.CalvivoTclEmbeddedObjectListMulti:
+                        case CalvivoTclInterfaceFieldType.SpecialField_GetVVCpgList:
                             Type hgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
                             object hgo = Activator.CreateInstance(hgt);
                             for (int i = index; i < tclList.Count; i++)
