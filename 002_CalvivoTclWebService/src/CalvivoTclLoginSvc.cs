@@ -9,6 +9,7 @@ namespace CalvivoTclWebService
     using System.Threading;
     using System.ServiceModel;
     using System.ServiceModel.Web;
+    using System.ServiceModel.Description;
     using CalvivoTcl;
     using TalteNia;
     using System.Text;
@@ -158,7 +159,7 @@ namespace CalvivoTclWebService
 
                         //we should have raw crypted password from this point
                         StringBuilder sPass = new StringBuilder(512);
-                        if (PassType == (int)PasswordType.PASS_ENCRYPTED)
+                        if (PassType == (int)PasswordType.AESEncrypt)
                         {
                             try
                             {
@@ -921,7 +922,7 @@ namespace CalvivoTclWebService
             {
                 if (CalvivoTclLoginSvc.CalvivoGlobResObj.bRunAsWebService) { WebOperationContext.Current.OutgoingResponse.Headers["Cache-Control"] = "no-cache"; }
 
-                if (string.Compare(AttriInfo.Action, VVACTION.VV_REMOVE.ToString(), true) == 0)
+                if (string.Compare(AttriInfo.Action, VVACTION.Delete.ToString(), true) == 0)
                 {
                     for (int i = 0; i < AttriInfo.oInServVVAttribute.Count; i++)
                     {
@@ -934,7 +935,7 @@ namespace CalvivoTclWebService
                         catch (Exception ex) { AttriInfo.oInServVVAttribute[i].OpStatus = ex.Message; }
                     }
                 }
-                else if (string.Compare(AttriInfo.Action, VVACTION.VV_UPDATE.ToString(), true) == 0)
+                else if (string.Compare(AttriInfo.Action, VVACTION.Update.ToString(), true) == 0)
                 {
                     for (int i = 0; i < AttriInfo.oInServVVAttribute.Count; i++)
                     {
@@ -1041,7 +1042,7 @@ namespace CalvivoTclWebService
             using (new funcTrace())
             {
                 if (CalvivoTclLoginSvc.CalvivoGlobResObj.bRunAsWebService) { WebOperationContext.Current.OutgoingResponse.Headers["Cache-Control"] = "no-cache"; }
-                return GetVlunCollection(InServ, User, Guid, VLUNOPTION.VLUN_TEMPLATE.ToString());
+                return GetVlunCollection(InServ, User, Guid, VLUNOPTION.Template.ToString());
             }
         }
 
@@ -1118,7 +1119,7 @@ namespace CalvivoTclWebService
             using (new funcTrace())
             {
                 if (CalvivoTclLoginSvc.CalvivoGlobResObj.bRunAsWebService) { WebOperationContext.Current.OutgoingResponse.Headers["Cache-Control"] = "no-cache"; }
-                return GetVlun(InServ, User, Guid, VvName, VLUNOPTION.VLUN_TEMPLATE.ToString());
+                return GetVlun(InServ, User, Guid, VvName, VLUNOPTION.Template.ToString());
             }
         }
 
@@ -1140,7 +1141,7 @@ namespace CalvivoTclWebService
 
                     vluns.oInServVlun = vlunAttriInfo.oInServVlun;
 
-                    if (string.Compare(vlunAttriInfo.Action, VLUNACTION.VLUN_CREATE.ToString(), true) == 0)
+                    if (string.Compare(vlunAttriInfo.Action, VLUNACTION.New.ToString(), true) == 0)
                     {
                         if (vluns.oInServVlun[0].hname.Contains("set:"))
                         {
@@ -1148,7 +1149,7 @@ namespace CalvivoTclWebService
                         }
                         else { vluns = CreateVlun(InServ, User, Guid, vluns); }
                     }
-                    else if (string.Compare(vlunAttriInfo.Action, VLUNACTION.VLUN_DELETE.ToString(), true) == 0)
+                    else if (string.Compare(vlunAttriInfo.Action, VLUNACTION.Delete.ToString(), true) == 0)
                     {
                         vluns = DeleteVlunByPost(InServ, User, Guid, vluns);
                     }
@@ -1210,7 +1211,7 @@ namespace CalvivoTclWebService
                                 sHostName = vlunInfo.oInServVlun[i].hname;
 
                                 //doesn't matter if this fails.
-                                try { oldVluns = CalvivoCli.getvlun(null, vlunInfo.oInServVlun[i].hname, VLUNOPTION.VLUN_TEMPLATE.ToString()); }
+                                try { oldVluns = CalvivoCli.getvlun(null, vlunInfo.oInServVlun[i].hname, VLUNOPTION.Template.ToString()); }
                                 catch (Exception) { }
 
                                 //set all lun id to available
@@ -1278,7 +1279,7 @@ namespace CalvivoTclWebService
                             //I am assuming one vlun will return after the createlun command
 
                             InServVlun[] vluns = null;
-                            try { vluns = CalvivoCli.getvlun(vlunInfo.oInServVlun[i].vname, vlunInfo.oInServVlun[i].hname, VLUNOPTION.VLUN_TEMPLATE.ToString()); }
+                            try { vluns = CalvivoCli.getvlun(vlunInfo.oInServVlun[i].vname, vlunInfo.oInServVlun[i].hname, VLUNOPTION.Template.ToString()); }
                             catch (Exception ex)
                             {
                                 createdVlun.RespHeader.activityHistoryList = CalvivoCli.GetActivityHistoryList();
@@ -1366,7 +1367,7 @@ namespace CalvivoTclWebService
                             InServVlun[] vluns = null;
                             try
                             {
-                                vluns = CalvivoCli.getvlun(vlunInfo.oInServVlun[i].vname, null, VLUNOPTION.VLUN_TEMPLATE.ToString());
+                                vluns = CalvivoCli.getvlun(vlunInfo.oInServVlun[i].vname, null, VLUNOPTION.Template.ToString());
                                 foreach (InServVlun vl in vluns)
                                 {
                                     if (vl.hname.Equals(vlunInfo.oInServVlun[i].hname)) { createdVlun.oInServVlun[i] = vl; break; }
@@ -1462,7 +1463,7 @@ namespace CalvivoTclWebService
                         {
                             try
                             {
-                                InServVlun[] vluns = CalvivoCli.getvlun(VVName, (bHostset ? "" : sHostName), VLUNOPTION.VLUN_TEMPLATE.ToString());
+                                InServVlun[] vluns = CalvivoCli.getvlun(VVName, (bHostset ? "" : sHostName), VLUNOPTION.Template.ToString());
                                 Dictionary<string, BitArray> hostReleased = new Dictionary<string, BitArray>();
 
                                 //lun maybe exported to multiple hosts, if hostname isn't given
@@ -1640,7 +1641,7 @@ namespace CalvivoTclWebService
                         }
                         if (string.IsNullOrEmpty(commandOptStr) == false)
                         {
-                            try { CalvivoCli.creategroupsv(VCTYPE.VC_SNAPSHOT, commandOptStr, "", 0, 0, false); }
+                            try { CalvivoCli.creategroupsv(VCTYPE.RW, commandOptStr, "", 0, 0, false); }
                             catch (Exception ex)
                             {
                                 mountInfo.RespHeader.activityHistoryList = CalvivoCli.GetActivityHistoryList();
@@ -1752,7 +1753,7 @@ namespace CalvivoTclWebService
                                     {
                                         bool bHostset = false;
                                         if (mountInfo.hname.Contains("set:")) { bHostset = true; }
-                                        InServVlun[] vluns = CalvivoCli.getvlun(mountInfo.oInServMount[i].rwvname, (bHostset ? null : mountInfo.hname), VLUNOPTION.VLUN_TEMPLATE.ToString());
+                                        InServVlun[] vluns = CalvivoCli.getvlun(mountInfo.oInServMount[i].rwvname, (bHostset ? null : mountInfo.hname), VLUNOPTION.Template.ToString());
                                         Dictionary<string, BitArray> hostReleased = new Dictionary<string, BitArray>();
                                         foreach (InServVlun vlun in vluns)
                                         {

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using CalvivoTcl;
 
 using System.Reflection;
-using RMWebSvcParser;
 using System.Threading;
 using TalteNia;
 

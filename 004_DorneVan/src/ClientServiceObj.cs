@@ -5,14 +5,6 @@ namespace DorneVan
     public enum InServRemoteCopyFilter
     {all=0,groups=1,links=2,targets=3};
 
-    /// <summary>
-    /// Interface for an SRA Function
-    /// </summary>
-    interface SRAInterface
-    {
-        void Run(arrayMgm arrMgmClass);
-    }
-
     public enum VVType
     {
         RO = 0,

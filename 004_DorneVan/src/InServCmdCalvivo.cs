@@ -132,7 +132,7 @@ namespace DorneVan
                     loginInfo.InServ = sInServName;
                     loginInfo.User = sUserName;
                     loginInfo.Password = sb.ToString();
-                    loginInfo.PassType = PasswordType.encrypted;
+                    loginInfo.PassType = PasswordType.AESEncrypt;
                     loginInfo.UseSSL = bUserSSL;
                     loginInfo.Signature = sSignature;
                 }
@@ -313,9 +313,9 @@ namespace DorneVan
             {
                 try
                 {
-                    // The none member maps to an empty filter string; any other member is sent as
+                    // The all member maps to an empty filter string; any other member is sent as
                     // its enum name.
-                    string sFilter = (rcFilter == InServRemoteCopyFilter.none) ?
+                    string sFilter = (rcFilter == InServRemoteCopyFilter.all) ?
                         "" : rcFilter.ToString();
                     rcRes = calvivoSvc.GetRemoteCopyCollection(loginInfo.InServ, loginInfo.User, sSessID, sFilter);
                     if (!rcRes.RespHeader.State.Equals("OK"))
@@ -881,7 +881,7 @@ namespace DorneVan
                     // VLUNs.
                     vlunRes = calvivoSvc.GetVlunCollection(loginInfo.InServ, loginInfo.User, sSessID,
                         bIsTemplate? 
-                            VLUNOPTION.template.ToString() :
+                            VLUNOPTION.Template.ToString() :
                                 ""
                         );
 

@@ -3258,7 +3258,7 @@ namespace DorneVan
                     //Remove 'ALL' lun entries
                     if (actionObj.oInServVlun != null && actionObj.oInServVlun.Length > 0)
                     {
-                        actionObj.Action = TalteNia.VLUNACTION.remove.ToString();
+                        actionObj.Action = TalteNia.VLUNACTION.Delete.ToString();
                         calvivoCmdObj.removeInServVlun(ref sErrMsg, actionObj);
                     }
 
@@ -3277,7 +3277,7 @@ namespace DorneVan
                             var selectEntries1 = result.oInServVlun.Where(lun => lun.vname.Equals("set:" + vvSet.name));
                             actionObj = new TalteNia.GetInServVlunAttributeResult();
                             actionObj.oInServVlun = selectEntries1.ToArray();
-                            actionObj.Action = TalteNia.VLUNACTION.remove.ToString();
+                            actionObj.Action = TalteNia.VLUNACTION.Delete.ToString();
                             calvivoCmdObj.removeInServVlun(ref sErrMsg, actionObj);
                             unionHostListInRCSetUnion.Add(vvSet.name);
                         }
@@ -4795,7 +4795,7 @@ namespace DorneVan
                     TalteNia.GetInServVlunAttributeResult actionObj = new TalteNia.GetInServVlunAttributeResult();
                     actionObj.oInServVlun = new TalteNia.InServVlun[1];
                     actionObj.oInServVlun[0] = new TalteNia.InServVlun();
-                    actionObj.Action = TalteNia.VLUNACTION.remove.ToString();
+                    actionObj.Action = TalteNia.VLUNACTION.Delete.ToString();
                     // -1 leaves the LUN out of the removal. A null host list removes the export
                     // without any host, and removal errors are only logged.
                     if (iLunID != -1)
@@ -4867,7 +4867,7 @@ namespace DorneVan
                     TalteNia.GetInServVlunAttributeResult actionObj = new TalteNia.GetInServVlunAttributeResult();
                     actionObj.oInServVlun = new TalteNia.InServVlun[1];
                     actionObj.oInServVlun[0] = new TalteNia.InServVlun();
-                    actionObj.Action = TalteNia.VLUNACTION.remove.ToString();
+                    actionObj.Action = TalteNia.VLUNACTION.Delete.ToString();
                     actionObj.oInServVlun[0].vname = sVVName;
 
                     // A failed removal is only logged, and the method still returns retSucc.
@@ -5182,7 +5182,7 @@ namespace DorneVan
                     outObj.oInServVC.Comment = arraySnapVolumeInfo[0].sSnapshotComments;
 
                     //Create the ReadOnly snapshot (BASE) first
-                    outObj.oInServVC.VcType = TalteNia.VCTYPE.readonly_snapshot;
+                    outObj.oInServVC.VcType = TalteNia.VCTYPE.RO;
                     foreach (SnapshotInfo rc in arraySnapVolumeInfo)
                     {
                         // Each recovery parent image gets read-only snapshot "SRM_RO_" plus the
@@ -5196,7 +5196,7 @@ namespace DorneVan
                     }
 
                     //Create the read-write snapshot where is to be exposed to host
-                    outObj.oInServVC.VcType = TalteNia.VCTYPE.virtual_copy;
+                    outObj.oInServVC.VcType = TalteNia.VCTYPE.RW;
                     // The same request object is reused, so the map is cleared before the
                     // read-write set. When this second call fails, the read-only snapshots stay.
                     outObj.oInServVC.dictVcGrpList.Clear();
@@ -5247,7 +5247,7 @@ namespace DorneVan
                     TalteNia.GetInServVCResult outObj = new TalteNia.GetInServVCResult();
                     outObj.oInServVC = new TalteNia.InServVC();
                     //Create the ReadOnly snapshot (BASE) first
-                    outObj.oInServVC.VcType = TalteNia.VCTYPE.readonly_snapshot;
+                    outObj.oInServVC.VcType = TalteNia.VCTYPE.RO;
                     foreach (SnapshotInfo rc in arraySnapVolumeInfo)
                     {
                         // One call snapshots every member, base name to backup name.

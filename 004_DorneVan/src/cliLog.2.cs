@@ -8,7 +8,7 @@ using FenroRix;
 
 namespace DorneVan
 {
-    public class cliLog
+    public partial class cliLog
     {
         // Constant used for function return values.
         public const int SUCCESS = 0;

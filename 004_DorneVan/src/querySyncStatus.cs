@@ -245,7 +245,7 @@ namespace DorneVan
 											// Status is derived from Progress, so every path above
 											// must have set Progress by this point.
 											deviceSync.status = (deviceSync.Progress.Equals(SemConst.sJOB_PROGRESS_FINISHED))
-												? GalvoNex.DeviceSyncStatus.finished
+												? GalvoNex.DeviceSyncStatus.complete
 												: GalvoNex.DeviceSyncStatus.inProgress;
 											groupResults.ConsistencyGroup[i].Items = new object[1];
 											groupResults.ConsistencyGroup[i].Items[0] = deviceSync;

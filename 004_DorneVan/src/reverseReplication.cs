@@ -3,8 +3,6 @@ using System.Collections;
 using System.Diagnostics;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using FenroRix = DorneVan.FenroRix;
-using GalvoNex = DorneVan.GalvoNex;
 
 
 namespace DorneVan
@@ -287,8 +285,8 @@ namespace DorneVan
                 if (errorNum != 0)
                 {
                     response.Items = new object[1];
-                    response.ItemsElementName = new DorneVan.GalvoNex.ItemsChoiceType2[1];
-                    response.ItemsElementName[0] = DorneVan.GalvoNex.ItemsChoiceType2.Error;
+                    response.ItemsElementName = new GalvoNex.ItemsChoiceType2[1];
+                    response.ItemsElementName[0] = GalvoNex.ItemsChoiceType2.Error;
                     response.Items[0] = globalError;
                 }
                 else
@@ -299,9 +297,9 @@ namespace DorneVan
                     if (aMgmClass.globalWarningList.Warning != null)
                     {
                         response.Items = new object[2];
-                        response.ItemsElementName = new DorneVan.GalvoNex.ItemsChoiceType2[2];
-                        response.ItemsElementName[0] = DorneVan.GalvoNex.ItemsChoiceType2.ReverseReplicationResults;
-                        response.ItemsElementName[1] = DorneVan.GalvoNex.ItemsChoiceType2.Warnings;
+                        response.ItemsElementName = new GalvoNex.ItemsChoiceType2[2];
+                        response.ItemsElementName[0] = GalvoNex.ItemsChoiceType2.ReverseReplicationResults;
+                        response.ItemsElementName[1] = GalvoNex.ItemsChoiceType2.Warnings;
                         response.Items[0] = devResults;
                         response.Items[1] = aMgmClass.globalWarningList;
                     }
@@ -314,7 +312,7 @@ namespace DorneVan
                     }
                 }
 
-                aMgmClass.WriteXmlResponse<DorneVan.GalvoNex.Response>(response);
+                aMgmClass.WriteXmlResponse<GalvoNex.Response>(response);
             }
             return;
         }

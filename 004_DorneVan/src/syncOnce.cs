@@ -242,7 +242,7 @@ namespace DorneVan
 										// Only a progress of "100" marks the task completed; every
 										// other state is in progress.
 										taskDeviceSync.status = taskDeviceSync.Progress.Equals("100") ?
-											(ResponseElement.DeviceSyncStatus) ResponseElement.DeviceSyncStatus.completed :
+											(ResponseElement.DeviceSyncStatus) ResponseElement.DeviceSyncStatus.complete :
 											(ResponseElement.DeviceSyncStatus) ResponseElement.DeviceSyncStatus.inProgress;
 
 										// Collect return results
