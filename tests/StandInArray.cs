@@ -1,0 +1,35 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+
+/// <summary>Starts the stand-in array from stubs/ on a free loopback port with a scenario.</summary>
+public sealed class StandInArray : IDisposable
+{
+    public static readonly string Root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", ".."));
+    public readonly string Address;
+    public readonly int Port;
+    readonly Process process;
+
+    public StandInArray(string scenario = "site-a.json", string address = "127.0.0.1")
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        Port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        Address = address;
+        process = Process.Start(new ProcessStartInfo("mono",
+            "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ArrayStub.exe") + "\" --listen " + address + ":" + Port +
+            " --scenario \"" + Path.Combine(Root, "stubs", "scenarios", scenario) + "\"")
+        { UseShellExecute = false, RedirectStandardOutput = true });
+        process.StandardOutput.ReadLine(); // "Stand-in array on ..." once it listens
+    }
+
+    public void Dispose()
+    {
+        try { process.Kill(); } catch (InvalidOperationException) { }
+        process.Dispose();
+    }
+}
