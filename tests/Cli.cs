@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using System.Xml.Linq;
 
 /// <summary>
 /// Runs DorneVan.exe under Mono as an administrator does, with its own copy of the shipped
@@ -21,6 +23,36 @@ public sealed class Cli : IDisposable
             File.Copy(f, to);
         }
     }
+
+    /// <summary>Points the in-process service at the stand-in arrays' Tcl port (HKLM\SOFTWARE\ZENTETRA\RMWEBACCESS).</summary>
+    public Cli WithArrayPort(int port)
+    {
+        string file = Path.Combine(Registry, "LocalMachine", "software", "zentetra", "rmwebaccess", "values.xml");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, "<values>\n<value name=\"TCLNonSSLPort\"\ntype=\"int\">" + port + "</value>\n</values>\n");
+        return this;
+    }
+
+    /// <summary>
+    /// Runs one SRM request as the orchestrator does: a request file naming the command, the
+    /// connection to the array and the parameters, then "DorneVan.exe xml file"; returns the response.
+    /// </summary>
+    public XElement Xml(string command, string address, string parameters = "", string password = "srmpass")
+    {
+        string dir = Path.Combine(Registry, "run");
+        Directory.CreateDirectory(dir);
+        string request = Path.Combine(dir, command + ".xml"), output = Path.Combine(dir, command + ".out.xml");
+        File.WriteAllText(request, "<Command xmlns=\"" + Ns.NamespaceName + "\"><Name>" + command + "</Name>" +
+            "<OutputFile>" + output + "</OutputFile><StatusFile>" + Path.Combine(dir, "status.xml") + "</StatusFile>" +
+            "<LogLevel>info</LogLevel><LogDirectory>" + dir + "</LogDirectory><Connections><Connection id=\"InServConn\">" +
+            "<Addresses><Address id=\"InServAddr\">" + address + "</Address></Addresses><Username>srmadmin</Username>" +
+            "<Password>" + password + "</Password></Connection></Connections>" + parameters + "</Command>");
+        File.Delete(output);
+        Run(null, "xml", request);
+        return XElement.Load(output).Elements().First();
+    }
+
+    public static readonly XNamespace Ns = "http://www.vmware.com/srm/sra/v2";
 
     public string KeyFile(params string[] path) =>
         Path.Combine(Registry, "LocalMachine", "software", "zentetra", "srm", Path.Combine(path).ToLowerInvariant(), "values.xml");

@@ -13,16 +13,20 @@ public sealed class StandInArray : IDisposable
     public readonly int Port;
     readonly Process process;
 
-    public StandInArray(string scenario = "site-a.json", string address = "127.0.0.1")
+    public StandInArray(string scenario = "site-a.json", string address = "127.0.0.1", int port = 0)
     {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        Port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
+        if (port == 0)
+        {
+            var l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+        }
+        Port = port;
         Address = address;
         process = Process.Start(new ProcessStartInfo("mono",
             "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ArrayStub.exe") + "\" --listen " + address + ":" + Port +
-            " --scenario \"" + Path.Combine(Root, "stubs", "scenarios", scenario) + "\"")
+            " --scenario \"" + (Path.IsPathRooted(scenario) ? scenario : Path.Combine(Root, "stubs", "scenarios", scenario)) + "\"")
         { UseShellExecute = false, RedirectStandardOutput = true });
         process.StandardOutput.ReadLine(); // "Stand-in array on ..." once it listens
     }
@@ -31,5 +35,23 @@ public sealed class StandInArray : IDisposable
     {
         try { process.Kill(); } catch (InvalidOperationException) { }
         process.Dispose();
+    }
+}
+
+/// <summary>The replicated pair: site A (protected, 127.0.0.1) and site B (recovery, 127.0.0.2) on one port.</summary>
+public sealed class Sites : IDisposable
+{
+    public readonly StandInArray A, B;
+
+    public Sites()
+    {
+        A = new StandInArray("site-a.json", "127.0.0.1");
+        B = new StandInArray("site-b.json", "127.0.0.2", A.Port);
+    }
+
+    public void Dispose()
+    {
+        A.Dispose();
+        B.Dispose();
     }
 }

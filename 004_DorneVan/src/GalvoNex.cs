@@ -11,6 +11,7 @@ namespace GalvoNex
     {
         [XmlElement("AdapterCapabilities", typeof(AdapterCapabilities))]
         [XmlElement("AdapterConnectionParameters", typeof(AdapterConnectionParameters))]
+        [XmlElement("AdapterInfo", typeof(AdapterInfo))]
         [XmlElement("Arrays", typeof(Arrays))]
         [XmlElement("CheckFailoverResults", typeof(TargetDeviceStatusResults))]
         [XmlElement("CheckTestFailoverStartResults", typeof(TargetDeviceStatusResults))]
@@ -23,6 +24,7 @@ namespace GalvoNex
         [XmlElement("PrepareReverseReplicationResults", typeof(DeviceStatusResults))]
         [XmlElement("QueryRecoveryPointsResults", typeof(QueryRecoveryPointsResults))]
         [XmlElement("QuerySyncStatusResults", typeof(SyncResults))]
+        [XmlElement("ReplicatedDevices", typeof(ReplicatedDevices))]
         [XmlElement("ReplicationSettings", typeof(ReplicationSettings))]
         [XmlElement("RestoreReplicationResults", typeof(DeviceStatusResults))]
         [XmlElement("ReverseReplicationResults", typeof(DeviceStatusResults))]
@@ -425,5 +427,104 @@ namespace GalvoNex
     [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
     public class TestFailoverResults
     {
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class AdapterInfo
+    {
+        public Localizable Name { get; set; }
+
+        public string Version { get; set; }
+
+        public Localizable Vendor { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class ReplicatedDevices
+    {
+        [XmlArrayItem("SourceDevice", IsNullable = false)]
+        public DiscoveredSourceDevice[] SourceDevices { get; set; }
+
+        [XmlArrayItem("TargetDevice", IsNullable = false)]
+        public DiscoveredTargetDevice[] TargetDevices { get; set; }
+
+        [XmlArrayItem("ConsistencyGroup", IsNullable = false)]
+        public DiscoveredConsistencyGroup[] ConsistencyGroups { get; set; }
+
+        [XmlArrayItem("TargetGroup", IsNullable = false)]
+        public DiscoveredTargetGroup[] TargetGroups { get; set; }
+
+        [XmlArrayItem("StoragePort", IsNullable = false)]
+        public StoragePort[] StoragePorts { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class DeviceId
+    {
+        [XmlAttribute]
+        public string id { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class DeviceKey
+    {
+        [XmlAttribute]
+        public string key { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class DeviceIdentity
+    {
+        public string Wwn { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class DiscoveredSourceDevice : DeviceId
+    {
+        public string Name { get; set; }
+
+        public DeviceKey TargetDevice { get; set; }
+
+        public DeviceIdentity Identity { get; set; }
+
+        [XmlAttribute]
+        public DeviceState state { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class DiscoveredTargetDevice : DeviceKey
+    {
+        public string Name { get; set; }
+
+        public DeviceIdentity Identity { get; set; }
+
+        [XmlAttribute]
+        public DeviceState state { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class DiscoveredConsistencyGroup : DeviceId
+    {
+        public DeviceKey TargetGroup { get; set; }
+
+        [XmlArrayItem("SourceDevice", IsNullable = false)]
+        public DeviceId[] SourceDevices { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class DiscoveredTargetGroup : DeviceKey
+    {
+        [XmlArrayItem("TargetDevice", IsNullable = false)]
+        public DeviceKey[] TargetDevices { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class StoragePort
+    {
+        [XmlAttribute]
+        public string id { get; set; }
+
+        [XmlAttribute]
+        public StoragePortType type { get; set; }
     }
 }
