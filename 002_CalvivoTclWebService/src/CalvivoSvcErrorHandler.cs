@@ -22,6 +22,8 @@ namespace CalvivoTclWebService
     {
         public void ProvideFault(Exception error, MessageVersion ver, ref System.ServiceModel.Channels.Message message)
         {            
+            // Mono hands the operation's exception over wrapped in the invoker's TargetInvocationException.
+            if (error is System.Reflection.TargetInvocationException && error.InnerException != null) { error = error.InnerException; }
             string strErrStatus = error.Message;
             HttpStatusCode statusCode = HttpStatusCode.InternalServerError;
 
@@ -39,6 +41,9 @@ namespace CalvivoTclWebService
                     WebOperationContext.Current.OutgoingResponse.StatusCode = statusCode;
                     WebOperationContext.Current.OutgoingResponse.StatusDescription = strErrStatus;
                 }
+                // The reply carries the status itself; Mono does not take it from the context.
+                message = System.ServiceModel.Channels.Message.CreateMessage(ver, null);
+                message.Properties[HttpResponseMessageProperty.Name] = new HttpResponseMessageProperty { StatusCode = statusCode, StatusDescription = strErrStatus };
             }
         }
 

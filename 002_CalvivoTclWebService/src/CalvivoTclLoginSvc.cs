@@ -3459,7 +3459,7 @@ namespace CalvivoTclWebService
                     MessageProperties prop = context.IncomingMessageProperties;
                     RemoteEndpointMessageProperty endpoint = prop[RemoteEndpointMessageProperty.Name] as RemoteEndpointMessageProperty;
                     HttpRequestMessageProperty request = prop[HttpRequestMessageProperty.Name] as HttpRequestMessageProperty;
-                    RMWALog.Always("Request from: " + endpoint.Address + ",Port#: " + endpoint.Port + ", Requested Method: " + request.Method + ", Requested URI: " + prop.Via.AbsoluteUri);
+                    RMWALog.Always("Request from: " + endpoint?.Address + ",Port#: " + endpoint?.Port + ", Requested Method: " + request?.Method + ", Requested URI: " + prop.Via.AbsoluteUri); // Mono gives no remote endpoint property
                 }
             }
             if (string.IsNullOrEmpty(Guid))

@@ -455,6 +455,18 @@ namespace CalvivoTclWebService
                                 string Guid,
                                 string TemplateName);
 
+        [OperationContract, WebInvoke(BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json,
+            Method = "POST", UriTemplate = ConstData.SESS_PREFIX_TEMPLATE + "CreateTemplate")]
+        GetInServTemplateResult CreateTemplate(string InServ, string User, string Guid, GetInServTemplateResult templateInfo);
+
+        [OperationContract, WebInvoke(BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, RequestFormat = WebMessageFormat.Json,
+            Method = "POST", UriTemplate = ConstData.SESS_PREFIX_TEMPLATE + "SetTemplate")]
+        GetInServTemplateResult SetTemplate(string InServ, string User, string Guid, GetInServTemplateResult templateInfo);
+
+        [OperationContract, WebInvoke(BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json,
+            Method = "DELETE", UriTemplate = ConstData.SESS_PREFIX_TEMPLATE + "TemplateInfo" + "/" + "{templateName}")]
+        GetInServTemplateResult RemoveTemplate(string InServ, string User, string Guid, string templateName);
+
         [OperationContract, WebGet(BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, UriTemplate = ConstData.SESS_PREFIX_TEMPLATE +
                 "VVCpg")]
         GetInServVVCpgResult GetVVCpgCollection(string InServ,

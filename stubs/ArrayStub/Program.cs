@@ -44,14 +44,22 @@ namespace ArrayStub
                     writer.WriteLine("0 {Stand-in array ready}");
                     string line = reader.ReadLine();
                     var login = StorageArray.Words(Unwrap(line ?? ""));
-                    if (login.Count < 2 || !array.Login(login[0], login[1]))
+                    var connection = login.Count < 2 ? null : array.Login(login[0], login[1], client.Client.RemoteEndPoint.ToString());
+                    if (connection == null)
                     {
                         writer.WriteLine("0 {Invalid user or password.}");
                         return;
                     }
                     writer.WriteLine("0 {Logged in}");
-                    while ((line = reader.ReadLine()) != null)
-                        writer.WriteLine(array.Execute(Unwrap(line)));
+                    try
+                    {
+                        while ((line = reader.ReadLine()) != null)
+                            writer.WriteLine(array.Execute(Unwrap(line)));
+                    }
+                    finally
+                    {
+                        array.Logout(connection);
+                    }
                 }
                 catch (IOException)
                 {

@@ -20,8 +20,24 @@ namespace ArrayStub
                 nextTask = s.tasks.Max(t => int.Parse(t.taskid)) + 1;
         }
 
-        public bool Login(string user, string password) =>
-            s.users.Any(u => u.name == user && u.password == password);
+        readonly List<InServUserConn> connections = new List<InServUserConn>();
+
+        /// <summary>Checks the user and, when it is known, records the connection that getuserconn lists.</summary>
+        public InServUserConn Login(string user, string password, string address)
+        {
+            if (!s.users.Any(u => u.name == user && u.password == password))
+                return null;
+            var c = new InServUserConn { pid = (connections.Count + 1).ToString(), name = user, addr = address, client = "tcl", level = "super", ctime = Now() };
+            lock (s) connections.Add(c);
+            return c;
+        }
+
+        public void Logout(InServUserConn c)
+        {
+            lock (s) connections.Remove(c);
+        }
+
+        static string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC";
 
         static string Ok(string data) => "0 " + data;
         static string Fail(string message) => "1 {" + message + "}";
@@ -94,6 +110,26 @@ namespace ArrayStub
                     case "gettemplate": return Ok(TclWriter.List(s.templates));
                     case "geteventlog":
                         return Ok(TclWriter.Write(new EventLogTop { nomoreevents = "1", fnum = "0", token = "0", evlist = s.events }));
+                    case "getalert": return Ok(TclWriter.Write(new AlertTop { token = "0", alerts = new List<Alert>() }));
+                    case "getrsv": return Ok("{}"); // the stand-in holds no SCSI reservations
+                    case "gettypesxlat": return Ok(TclWriter.Write(Types()));
+                    case "getuser":
+                        return Ok(TclWriter.List(s.users.Select(u => new InServUser
+                        {
+                            username = u.name,
+                            domains = new List<InServUserDomain> { new InServUserDomain { name = "all", priv = "super", isdefault = "1", id = "0" } },
+                        })));
+                    case "getuserconn": return Ok(TclWriter.List(connections));
+                    case "getvvmap":
+                        InServVV mapped = Vv(w.FirstOrDefault());
+                        if (mapped == null) return Fail("VV " + w.FirstOrDefault() + " not found");
+                        return Ok(TclWriter.Write(new InServVvMap { usr = new List<InServVvMapItem> { new InServVvMapItem { vvoff = "0", length = mapped.virtualsz, ldid = mapped.id, ldoff = "0" } } }));
+                    case "getvvcpg":
+                        return Ok(TclWriter.List(s.volumes.Where(v => w.Count == 0 || v.name == w[0]).Select(v => new InServVVCpg
+                        {
+                            vvname = v.name,
+                            vvcpglist = new List<InServVvCpgInfoItem> { new InServVvCpgInfoItem { cpgname = v.usr_cpg_name, usr = v.virtualsz, snp = "0", adm = "0" } },
+                        })));
                     case "creategroupsv": return CreateGroupSv(w);
                     case "createvlun": return CreateVlun(w);
                     case "removevlun": return RemoveVlun(w);
@@ -118,6 +154,19 @@ namespace ArrayStub
             }
         }
 
+        /// <summary>The translation of the remote copy group states the stand-in reports.</summary>
+        InServTypes Types()
+        {
+            var t = new InServTypes();
+            var states = new List<InServTypesMap>
+            {
+                new InServTypesMap { id = "1", shortDescr = "Started", longDescr = "Group is started" },
+                new InServTypesMap { id = "2", shortDescr = "Stopped", longDescr = "Group is stopped" },
+            };
+            typeof(InServTypes).GetProperty("rm_grp_state").GetSetMethod(true).Invoke(t, new object[] { states });
+            return t;
+        }
+
         string Named<T>(List<T> items, List<string> w, Func<T, string> name, string notFound, string wanted = null)
         {
             wanted = wanted ?? w.FirstOrDefault();
@@ -134,7 +183,8 @@ namespace ArrayStub
             string wwn = Option(w, "-w");
             if (wwn != null)
                 return Ok(TclWriter.List(s.volumes.Where(v => string.Equals(v.wwn, wwn, StringComparison.OrdinalIgnoreCase))));
-            return Named(s.volumes, w, v => v.name, "VV {0} not found");
+            // a name that matches nothing gives an empty list, which the client reports as not found
+            return Ok(TclWriter.List(s.volumes.Where(v => w.Count == 0 || v.name == w[0])));
         }
 
         string GetVlun(List<string> w)
@@ -205,12 +255,15 @@ namespace ArrayStub
         static void Set(object o, string property, string value) =>
             o.GetType().GetProperty(property).GetSetMethod(true).Invoke(o, new object[] { value });
 
+        public const string NoParent = "4294967294"; // the parent id of a base volume
+
         InServVV NewVv(string id, string name, string ro, string usrCpg, string snpCpg, string size, string tptype)
         {
             var vv = new InServVV { name = name, wwn = NewWwn(id), usr_cpg_name = usrCpg, snp_cpg_name = snpCpg, blocksize = "512", virtualsz = size };
             Set(vv, "id", id);
             Set(vv, "ro", ro);
             Set(vv, "tptype", tptype);
+            Set(vv, "prnt", NoParent);
             Set(vv, "creatime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC");
             s.volumes.Add(vv);
             return vv;
@@ -240,6 +293,7 @@ namespace ArrayStub
                 var snap = NewVv(id, p.Length > 1 ? p[1] : p[0] + ".snap" + id, ro ? "1" : "0", parent.usr_cpg_name, parent.snp_cpg_name, parent.virtualsz, parent.tptype);
                 Set(snap, "copyofname", parent.name);
                 Set(snap, "copyofid", parent.id);
+                Set(snap, "prnt", parent.id);
                 created.Add(snap.name);
             }
             return Ok("{" + string.Join(" ", created) + "}");

@@ -1,0 +1,122 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using TalteNia;
+using Xunit;
+
+/// <summary>
+/// Starts the REST service host as its README says, with the service port and the array's Tcl
+/// port set in its registry key, against a stand-in array; talks to it over HTTP on loopback.
+/// </summary>
+public sealed class RestService : IDisposable
+{
+    public readonly StandInArray Array = new StandInArray();
+    public readonly string Base;
+    readonly Cli registry = new Cli();
+    readonly Process host;
+
+    public RestService()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        string key = Path.Combine(registry.Registry, "LocalMachine", "software", "zentetra", "rmwebaccess");
+        Directory.CreateDirectory(key);
+        File.WriteAllText(Path.Combine(key, "values.xml"), "<values>\n<value name=\"Port\"\ntype=\"string\">" + port +
+            "</value>\n<value name=\"TCLNonSSLPort\"\ntype=\"int\">" + Array.Port + "</value>\n</values>\n");
+        var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalvivoTclWebServiceHost.exe") + "\"")
+        { UseShellExecute = false, RedirectStandardOutput = true };
+        psi.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry.Registry;
+        psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+        host = Process.Start(psi);
+        string url = host.StandardOutput.ReadLine(); // the base URL, once it serves
+        Assert.EndsWith(":" + port, url);
+        Base = "http://localhost:" + port + "/";
+    }
+
+    public static T Json<T>(string text) =>
+        (T)new DataContractJsonSerializer(typeof(T)).ReadObject(new MemoryStream(Encoding.UTF8.GetBytes(text)));
+
+    public string Call(string method, string path, string body = null)
+    {
+        var request = (HttpWebRequest)WebRequest.Create(path.StartsWith("http") ? path : Base + path);
+        request.Method = method;
+        if (body != null)
+        {
+            request.ContentType = "application/json";
+            using (var w = new StreamWriter(request.GetRequestStream())) w.Write(body);
+        }
+        using (var response = (HttpWebResponse)request.GetResponse())
+        using (var r = new StreamReader(response.GetResponseStream()))
+            return r.ReadToEnd();
+    }
+
+    /// <summary>Opens a session; returns the URL that prefixes its operations.</summary>
+    public string Session(string password = "srmpass") =>
+        Json<string>(Call("GET", "Service?InServ=127.0.0.1&User=srmadmin&Password=" + password + "&PasswordType=2&SSL=false&Signature=test")).Replace("http://" + Dns.GetHostName() + ":", "http://localhost:") + "/";
+
+    public void Dispose()
+    {
+        try { host.Kill(); } catch (InvalidOperationException) { }
+        Array.Dispose();
+        registry.Dispose();
+    }
+}
+
+public class RestServiceTests : IClassFixture<RestService>
+{
+    readonly RestService svc;
+    const string Header = "\"RespHeader\":{\"activityHistoryList\":[]}";
+
+    public RestServiceTests(RestService svc) { this.svc = svc; }
+
+    static HttpStatusCode Status(Action call) => ((HttpWebResponse)Assert.Throws<WebException>(call).Response).StatusCode;
+
+    [Fact]
+    public void SessionsOpenByQueryOrLoginAndEndOnLogoff()
+    {
+        Assert.Contains("\"ServicePort\"", svc.Call("GET", "Ping"));
+        string login = RestService.Json<string>(svc.Call("POST", "Login",
+            "{\"InServ\":\"127.0.0.1\",\"User\":\"srmadmin\",\"Password\":\"srmpass\",\"PassType\":2,\"UseSSL\":false,\"Signature\":\"test\"}"));
+        Assert.Contains("/127.0.0.1/srmadmin/", login);
+        string session = svc.Session();
+        Assert.Equal("OK", RestService.Json<string>(svc.Call("GET", session + "Logoff")));
+        Assert.Equal(HttpStatusCode.InternalServerError, Status(() => svc.Call("GET", session + "VV")));
+        Assert.Equal(HttpStatusCode.InternalServerError, Status(() => svc.Session("wrong")));
+    }
+
+    [Fact]
+    public void QueriesReturnTheArraysData()
+    {
+        string session = svc.Session();
+        var vv = RestService.Json<GetInServVVResult>(svc.Call("GET", session + "VV/a_vol1")).oInServVV.Single();
+        Assert.Equal("50002AC000010001", vv.wwn);
+        var rc = RestService.Json<GetInServRemoteCopyResult>(svc.Call("GET", session + "RemoteCopy"));
+        Assert.Equal("rcg1.r", rc.oInServRemoteCopy.groupdata.Single().groupinfo.grprmname);
+    }
+
+    [Fact]
+    public void ChangesShowInTheNextQuery()
+    {
+        string session = svc.Session();
+        svc.Call("POST", session + "CreateVV", "{" + Header + ",\"oInServVV\":[{\"name\":\"restvv\",\"virtualsz\":\"2097152\",\"blocksize\":\"512\",\"usr_cpg_name\":\"FC_r5\"}]}");
+        svc.Call("POST", session + "Mount", "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":[{\"rovname\":\"restvv\",\"rwvname\":\"restvv.rw\"}]}");
+        var export = RestService.Json<GetInServVlunResult>(svc.Call("GET", session + "VLun")).oInServVlun.Single(v => v.vname == "restvv.rw");
+        Assert.Equal("esxA", export.hname);
+        svc.Call("POST", session + "UnMount", "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":[{\"rovname\":\"restvv\",\"rwvname\":\"restvv.rw\",\"lun\":\"" + export.lun + "\"}]}");
+        svc.Call("DELETE", session + "VV/restvv?nowait=false");
+        Assert.DoesNotContain(RestService.Json<GetInServVVResult>(svc.Call("GET", session + "VV")).oInServVV, v => v.name.StartsWith("restvv"));
+    }
+
+    [Fact]
+    public void UnknownVolumeIsNotFound()
+    {
+        Assert.Equal(HttpStatusCode.NotFound, Status(() => svc.Call("GET", svc.Session() + "VV/nosuch")));
+    }
+}
