@@ -1,23 +1,12 @@
 using System;
 using System.Linq;
-using System.Threading;
 using CalvivoTcl;
 using TalteNia;
 using Xunit;
 
 public class ArrayClientTests
 {
-    static CalvivoTclClient Open(StandInArray array, string password = "srmpass")
-    {
-        var c = new CalvivoTclClient(array.Address, "srmadmin", password, PasswordType.Clear, CalvivoTclClient.DonotUseSecureConnection, array.Port, "test");
-        // The client's reader is a BackgroundWorker; started under xunit's context, a reader left
-        // running (after a refused login) would hold the test open. The service has no such context.
-        var context = SynchronizationContext.Current;
-        SynchronizationContext.SetSynchronizationContext(null);
-        try { c.Open(); }
-        finally { SynchronizationContext.SetSynchronizationContext(context); }
-        return c;
-    }
+    static CalvivoTclClient Open(StandInArray array, string password = "srmpass") => array.Client(password);
 
     [Fact]
     public void LogsInAndReadsTheScenario()

@@ -4,6 +4,8 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using CalvivoTcl;
+using TalteNia;
 
 /// <summary>Starts the stand-in array from stubs/ on a free loopback port with a scenario.</summary>
 public sealed class StandInArray : IDisposable
@@ -29,6 +31,19 @@ public sealed class StandInArray : IDisposable
             " --scenario \"" + (Path.IsPathRooted(scenario) ? scenario : Path.Combine(Root, "stubs", "scenarios", scenario)) + "\"")
         { UseShellExecute = false, RedirectStandardOutput = true });
         process.StandardOutput.ReadLine(); // "Stand-in array on ..." once it listens
+    }
+
+    /// <summary>A CalvivoTclClient logged in to this stand-in.</summary>
+    public CalvivoTclClient Client(string password = "srmpass")
+    {
+        var c = new CalvivoTclClient(Address, "srmadmin", password, PasswordType.Clear, CalvivoTclClient.DonotUseSecureConnection, Port, "test");
+        // The client's reader is a BackgroundWorker; started under xunit's context, a reader left
+        // running (after a refused login) would hold the test open. The service has no such context.
+        var context = SynchronizationContext.Current;
+        SynchronizationContext.SetSynchronizationContext(null);
+        try { c.Open(); }
+        finally { SynchronizationContext.SetSynchronizationContext(context); }
+        return c;
     }
 
     public void Dispose()

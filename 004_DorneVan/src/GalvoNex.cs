@@ -419,10 +419,6 @@ namespace GalvoNex
     {
     }
 
-    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
-    public class FailoverResults
-    {
-    }
 
     [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
     public class TestFailoverResults
@@ -526,5 +522,31 @@ namespace GalvoNex
 
         [XmlAttribute]
         public StoragePortType type { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class FailoverResults
+    {
+        [XmlArrayItem("TargetGroup", IsNullable = false)]
+        public FailoverGroupResult[] TargetGroups { get; set; }
+
+        [XmlArrayItem("TargetDevice", IsNullable = false)]
+        public TargetDeviceStatus[] TargetDevices { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class FailoverGroupResult : TargetGroupStatus
+    {
+        [XmlArrayItem("TargetDevice", IsNullable = false)]
+        public FailoverDeviceResult[] TargetDevices { get; set; }
+    }
+
+    [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
+    public class FailoverDeviceResult : DeviceKey
+    {
+        public DeviceIdentity Identity { get; set; }
+
+        [XmlAttribute]
+        public DeviceState state { get; set; }
     }
 }

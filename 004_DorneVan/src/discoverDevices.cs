@@ -18,7 +18,6 @@ namespace DorneVan
         {
             using (new funcTrace())
             {
-                GalvoNex.Response response = new GalvoNex.Response();
                 GalvoNex.ReplicatedDevices devices = new GalvoNex.ReplicatedDevices();
                 GalvoNex.Error err = new GalvoNex.Error();
                 int errorCode = 0;
@@ -144,18 +143,7 @@ namespace DorneVan
                     cliLog.writeMessage(FenroRix.LogLevel.error, errorCode == (int)RetCode.UNEXCPECTEDERROR ? e.ToString() : e.Message, errorCode);
                 }
 
-                bool bWarnings = errorCode == 0 && aMgmClass.globalWarningList.Warning != null;
-                response.Items = new object[bWarnings ? 2 : 1];
-                response.ItemsElementName = new GalvoNex.ItemsChoiceType2[bWarnings ? 2 : 1];
-                response.ItemsElementName[0] = errorCode != 0 ? GalvoNex.ItemsChoiceType2.Error : GalvoNex.ItemsChoiceType2.ReplicatedDevices;
-                response.Items[0] = errorCode != 0 ? (object)err : devices;
-                if (bWarnings)
-                {
-                    response.ItemsElementName[1] = GalvoNex.ItemsChoiceType2.Warnings;
-                    response.Items[1] = aMgmClass.globalWarningList;
-                }
-                aMgmClass.WriteXmlResponse<GalvoNex.Response>(response);
-                aMgmClass.UpdateStatusFile(100);
+                HandlerResponse.Write(aMgmClass, errorCode, err, GalvoNex.ItemsChoiceType2.ReplicatedDevices, devices);
             }
         }
     }

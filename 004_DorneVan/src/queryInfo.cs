@@ -13,7 +13,6 @@ namespace DorneVan
         {
             using (new funcTrace())
             {
-                GalvoNex.Response response = new GalvoNex.Response();
                 GalvoNex.AdapterInfo info = new GalvoNex.AdapterInfo();
                 GalvoNex.Error err = new GalvoNex.Error();
                 int errorCode = 0;
@@ -40,12 +39,7 @@ namespace DorneVan
                     cliLog.writeMessage(FenroRix.LogLevel.error, e.ToString(), errorCode);
                 }
 
-                response.Items = new object[1];
-                response.ItemsElementName = new GalvoNex.ItemsChoiceType2[1];
-                response.ItemsElementName[0] = errorCode != 0 ? GalvoNex.ItemsChoiceType2.Error : GalvoNex.ItemsChoiceType2.AdapterInfo;
-                response.Items[0] = errorCode != 0 ? (object)err : info;
-                aMgmClass.WriteXmlResponse<GalvoNex.Response>(response);
-                aMgmClass.UpdateStatusFile(100);
+                HandlerResponse.Write(aMgmClass, errorCode, err, GalvoNex.ItemsChoiceType2.AdapterInfo, info);
             }
         }
     }

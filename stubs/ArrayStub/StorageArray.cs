@@ -264,6 +264,7 @@ namespace ArrayStub
             Set(vv, "ro", ro);
             Set(vv, "tptype", tptype);
             Set(vv, "prnt", NoParent);
+            Set(vv, "promote", "0"); // the stand-in promotes at once
             Set(vv, "creatime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC");
             s.volumes.Add(vv);
             return vv;
@@ -480,7 +481,13 @@ namespace ArrayStub
                 default:
                     return Fail("Invalid subcommand " + action);
             }
-            string id = Task("remote_copy", (action ?? cmd) + " " + name);
+            string id = Task("remote_copy_" + (action ?? cmd.Replace("rcopygroup", "").Replace("rcopy", "")), name);
+            // failover answers with the task id alone, recover names it after "tasks: ", the
+            // others after "task ID = "
+            if (action == "failover")
+                return Ok("{" + id + "}");
+            if (action == "recover")
+                return Ok("{Task " + id + " submitted for object: " + name + " (recover), tasks: " + id + "}");
             return Ok("{" + (action ?? cmd) + " started for group " + name + ", task ID = " + id + "}");
         }
 
