@@ -421,7 +421,7 @@ namespace GalvoNex
 
 
     [XmlType(Namespace = "http://www.vmware.com/srm/sra/v2")]
-    public class TestFailoverResults
+    public class TestFailoverResults : FailoverResults
     {
     }
 
