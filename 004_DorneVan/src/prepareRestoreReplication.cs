@@ -171,6 +171,8 @@ namespace DorneVan
 								iRet == 1001 ? cgException.ToString() : cgException.Message, iRet);
 							deviceStatus.ConsistencyGroups[index].Items = new object[1];
 							deviceStatus.ConsistencyGroups[index].Items[0] = aMgmClass.GenerateErrorElement(iRet, cgException.Message);
+							// The group's error stands in its own result; it does not fail the whole reply.
+							iRet = 0;
 						}
 					} //for
 

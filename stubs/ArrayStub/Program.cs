@@ -22,7 +22,7 @@ namespace ArrayStub
                 else if (args[i] == "--scenario") scenario = args[i + 1];
             }
             string[] hp = listen.Split(':');
-            var array = new StorageArray(Scenario.Load(scenario));
+            var array = new StorageArray(Scenario.Load(scenario)) { PeerPort = int.Parse(hp[1]) };
             var listener = new TcpListener(IPAddress.Parse(hp[0]), int.Parse(hp[1]));
             listener.Start();
             Console.WriteLine("Stand-in array on " + listen + " with " + scenario);

@@ -145,6 +145,7 @@ namespace ArrayStub
                     case "stoprcopygroup":
                     case "syncrcopy":
                     case "setrcopygroup": return RemoteCopyCommand(cmd, w);
+                    case "peergroup": return PeerGroup(w);
                     case "userevent":
                         AddEvent(string.Join(" ", w));
                         return Ok("{}");
@@ -481,14 +482,56 @@ namespace ArrayStub
                 default:
                     return Fail("Invalid subcommand " + action);
             }
+            if (action != "failover")
+                TellPeer(info); // the peer is unreachable when a site fails over
             string id = Task("remote_copy_" + (action ?? cmd.Replace("rcopygroup", "").Replace("rcopy", "")), name);
-            // failover answers with the task id alone, recover names it after "tasks: ", the
-            // others after "task ID = "
-            if (action == "failover")
+            // failover, reverse and recover answer with the task id alone, the others name it
+            // after "task ID = "
+            if (action == "failover" || action == "reverse" || action == "recover")
                 return Ok("{" + id + "}");
-            if (action == "recover")
-                return Ok("{Task " + id + " submitted for object: " + name + " (recover), tasks: " + id + "}");
             return Ok("{" + (action ?? cmd) + " started for group " + name + ", task ID = " + id + "}");
+        }
+
+        /// <summary>The port the peer's stand-in listens on: the same as this one's, at the link's address.</summary>
+        public int PeerPort;
+
+        /// <summary>
+        /// Hands the group's new state to the peer array, as the arrays' link would: the peer's
+        /// group takes the same state and the other role. A peer that can't be reached is left as it is.
+        /// </summary>
+        void TellPeer(InServRemoteCopyGroupinfo info)
+        {
+            var link = (s.remoteCopy.linkinfo ?? new List<InServRemoteCopyLinkinfo>()).FirstOrDefault(l => l.lnktarget == info.grptarget);
+            if (link == null || PeerPort == 0 || s.users.Count == 0)
+                return;
+            try
+            {
+                using (var peer = new System.Net.Sockets.TcpClient(link.lnkaddr, PeerPort))
+                using (var r = new System.IO.StreamReader(peer.GetStream()))
+                using (var w = new System.IO.StreamWriter(peer.GetStream()) { NewLine = "\n", AutoFlush = true })
+                {
+                    r.ReadLine();
+                    w.WriteLine("{" + s.users[0].name + " " + s.users[0].password + " unencrypted}");
+                    r.ReadLine();
+                    w.WriteLine("{peergroup " + info.grprmname + " " + (info.grprole == "Primary" ? "Secondary" : "Primary") + " " + info.grpstate + "}");
+                    r.ReadLine();
+                }
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+            }
+        }
+
+        /// <summary>The state its peer hands over for one of this array's groups.</summary>
+        string PeerGroup(List<string> w)
+        {
+            InServRemoteCopyGroupdata g = Group(w[0]);
+            if (g == null)
+                return Fail("Group " + w[0] + " does not exist");
+            g.groupinfo.grprole = w[1];
+            g.groupinfo.grpstate = w[2];
+            SetVolumes(g, w[2] == "Started" ? "Synced" : "Stopped");
+            return Ok("{}");
         }
 
         static void SetVolumes(InServRemoteCopyGroupdata g, string state)
