@@ -31,9 +31,12 @@ public class FailoverTests
             Assert.StartsWith("syncing-", syncId);
             Assert.Equal("remote_copy_sync", sites.A.Client().gettask(syncId.Substring(8), null).Single().type);
             var status = cli.Xml("querySyncStatus", "127.0.0.1", "<QuerySyncStatusParameters><ArrayId>10001</ArrayId><PeerArrayId>10002</PeerArrayId>" +
-                "<ConsistencyGroups><ConsistencyGroup id=\"rcg1\" syncId=\"" + syncId + "\"/></ConsistencyGroups></QuerySyncStatusParameters>").Descendants(N + "Synchronization").Single();
-            Assert.Equal("complete", (string)status.Attribute("status"));
-            Assert.Equal("100", (string)status.Element(N + "Progress"));
+                "<ConsistencyGroups><ConsistencyGroup id=\"rcg1\" syncId=\"" + syncId + "\"/><ConsistencyGroup id=\"nosuch\" syncId=\"" + syncId + "\"/>" +
+                "</ConsistencyGroups></QuerySyncStatusParameters>").Descendants(N + "ConsistencyGroup").ToList();
+            Assert.Equal("1022", Code(status[1].Element(N + "Error")));
+            var progress = status[0].Element(N + "Synchronization");
+            Assert.Equal("complete", (string)progress.Attribute("status"));
+            Assert.Equal("100", (string)progress.Element(N + "Progress"));
         }
     }
 

@@ -269,6 +269,8 @@ namespace DorneVan
 										iRet == 1001 ? cgException.ToString() : cgException.Message, iRet);
 									groupResults.ConsistencyGroup[i].Items = new object[1];
 									groupResults.ConsistencyGroup[i].Items[0] = aMgmClass.GenerateErrorElement(iRet, cgException.Message);
+									// The group's error stands in its own result; it does not fail the whole reply.
+									iRet = 0;
 								}
 							}
 							aMgmClass.UpdateStatusFile(80);
