@@ -4144,7 +4144,7 @@ namespace DorneVan
 
                 XmlSerializerNamespaces ns = new XmlSerializerNamespaces();
                 ns.Add("", MessageString.ResourceManager.GetString("XmlNamespace"));
-                ns.Add("calvivo", MessageString.ResourceManager.GetString("HP3PARXmlNamespace"));
+                ns.Add("calvivo", MessageString.ResourceManager.GetString("PrivateXmlNamespace"));
                 XmlSerializer serializer = new XmlSerializer(typeof(T));
                 // StreamWriter overwrites any existing output file.
                 TextWriter writer = new StreamWriter(xmlCmd.OutputFile);
@@ -4175,7 +4175,7 @@ namespace DorneVan
             XmlDocument temp = new XmlDocument();
             // A private element gets prefix "calvivo" and the private namespace resource; otherwise no
             // prefix and the default namespace. The element belongs to a throwaway document.
-            XmlElement el = temp.CreateElement(bPrivateNamespace ? "calvivo" : "", sElementName, bPrivateNamespace ? MessageString.ResourceManager.GetString("HP3PARXmlNamespace") : MessageString.ResourceManager.GetString("XmlNamespace"));
+            XmlElement el = temp.CreateElement(bPrivateNamespace ? "calvivo" : "", sElementName, bPrivateNamespace ? MessageString.ResourceManager.GetString("PrivateXmlNamespace") : MessageString.ResourceManager.GetString("XmlNamespace"));
             XmlNode value = temp.CreateTextNode(sValue);
             el.AppendChild(value);
 
