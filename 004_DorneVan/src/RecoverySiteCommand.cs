@@ -33,26 +33,10 @@ namespace DorneVan
                 try
                 {
                     FailoverParameters xmlCmd = (FailoverParameters)aMgmClass.xmlCmd.Item;
-                    string sModel = "", sName = "", errorMsg = "";
+                    string errorMsg = "", noPeer;
                     aMgmClass.UpdateStatusFile(0);
-                    if ((resultCode = aMgmClass.CheckInServConnectivity(ref sModel, ref sArrayId, ref sName, ref errorMsg)) != 0)
-                        throw new CalvivoSRAException(errorMsg);
-                    if (!sArrayId.Equals(xmlCmd.ArrayId))
-                    {
-                        resultCode = (int)RetCode.DIFFARRAY;
-                        throw new CalvivoSRAException(xmlCmd.ArrayId);
-                    }
-                    if ((resultCode = aMgmClass.CheckInServLicense("Virtual Copy", ref errorMsg)) != 0)
-                        throw new CalvivoSRAException(errorMsg);
-                    if ((resultCode = aMgmClass.CheckInServLicense("Remote Copy", ref errorMsg)) != 0)
-                        throw new CalvivoSRAException(errorMsg);
-                    ArrayList vvList = new ArrayList();
-                    if ((resultCode = aMgmClass.GetInServVVInformation(ref vvList, ref errorMsg)) != 0)
-                        throw new CalvivoSRAException(errorMsg);
-                    ArrayList rcList = new ArrayList();
-                    Dictionary<string, RCInfo> rcPool = new Dictionary<string, RCInfo>();
-                    if ((resultCode = aMgmClass.GetDetailRCInformation(ref rcList, ref rcPool, vvList, "", sArrayId, ref errorMsg)) != 0)
-                        throw new CalvivoSRAException(errorMsg);
+                    sArrayId = xmlCmd.ArrayId;
+                    ArrayList rcList = HandlerSteps.ReadGroups(aMgmClass, xmlCmd.ArrayId, null, ref resultCode, out noPeer);
                     ArrayList hostPorts = new ArrayList();
                     if ((resultCode = aMgmClass.GetInServHostPortInformation(ref hostPorts, ref errorMsg)) != 0)
                         throw new CalvivoSRAException(errorMsg);
@@ -76,15 +60,7 @@ namespace DorneVan
                         string groupOutput = "";
                         try
                         {
-                            RCInfo rcInfo = null;
-                            foreach (RCInfo candidate in rcList)
-                            {
-                                if (candidate.sRCGroupName.Equals(groupResult.key))
-                                {
-                                    rcInfo = candidate;
-                                    break;
-                                }
-                            }
+                            RCInfo rcInfo = HandlerSteps.FindGroup(rcList, groupResult.key);
                             if (rcInfo == null)
                             {
                                 groupStatus = (int)RetCode.NODATAFOUND;
@@ -121,7 +97,7 @@ namespace DorneVan
                     cliLog.writeMessage(FenroRix.LogLevel.error, resultCode == (int)RetCode.UNEXCPECTEDERROR ? e.ToString() : e.Message, resultCode);
                 }
 
-                HandlerResponse.Write(aMgmClass, resultCode, error, ResultName, results);
+                HandlerSteps.Write(aMgmClass, resultCode, error, ResultName, results);
             }
         }
 

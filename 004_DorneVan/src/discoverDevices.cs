@@ -25,45 +25,10 @@ namespace DorneVan
                 try
                 {
                     FenroRix.DiscoverDevicesParameters param = (FenroRix.DiscoverDevicesParameters)aMgmClass.xmlCmd.Item;
-                    string sModel = "", sArrayId = "", sName = "", sErrDesc = "", sPeerName = "", sNodeWWN = "";
+                    string sPeerName, sErrDesc = "", sNodeWWN = "";
                     aMgmClass.UpdateStatusFile(0);
-                    if ((errorCode = aMgmClass.CheckInServConnectivity(ref sModel, ref sArrayId, ref sName, ref sErrDesc)) != (int)RetCode.SUCCESS)
-                        throw new CalvivoSRAException(sErrDesc);
-                    if (!sArrayId.Equals(param.ArrayId))
-                    {
-                        errorCode = (int)RetCode.DIFFARRAY;
-                        throw new CalvivoSRAException(param.ArrayId);
-                    }
-                    if ((errorCode = aMgmClass.CheckInServLicense("Virtual Copy", ref sErrDesc)) != (int)RetCode.SUCCESS)
-                        throw new CalvivoSRAException(sErrDesc);
-                    if ((errorCode = aMgmClass.CheckInServLicense("Remote Copy", ref sErrDesc)) != (int)RetCode.SUCCESS)
-                        throw new CalvivoSRAException(sErrDesc);
-
-                    Dictionary<string, string> targets = new Dictionary<string, string>();
-                    if ((errorCode = aMgmClass.GetRCTargetSysInfo(ref targets, ref sErrDesc)) != (int)RetCode.SUCCESS)
-                        throw new CalvivoSRAException(sErrDesc);
-                    foreach (KeyValuePair<string, string> target in targets)
-                    {
-                        if (target.Value.Equals(param.PeerArrayId))
-                        {
-                            sPeerName = target.Key;
-                            break;
-                        }
-                    }
-                    if (String.IsNullOrEmpty(sPeerName))
-                    {
-                        errorCode = (int)rmErrorId.PEER_ARRAYID_NO_MATCH;
-                        throw new CalvivoSRAException(param.PeerArrayId);
-                    }
+                    ArrayList rcList = HandlerSteps.ReadGroups(aMgmClass, param.ArrayId, param.PeerArrayId, ref errorCode, out sPeerName);
                     aMgmClass.UpdateStatusFile(20);
-
-                    ArrayList vvList = new ArrayList();
-                    if ((errorCode = aMgmClass.GetInServVVInformation(ref vvList, ref sErrDesc)) != (int)RetCode.SUCCESS)
-                        throw new CalvivoSRAException(sErrDesc);
-                    ArrayList rcList = new ArrayList();
-                    Dictionary<string, RCInfo> rcGroups = new Dictionary<string, RCInfo>();
-                    if ((errorCode = aMgmClass.GetDetailRCInformation(ref rcList, ref rcGroups, vvList, sPeerName, sArrayId, ref sErrDesc)) != (int)RetCode.SUCCESS)
-                        throw new CalvivoSRAException(sErrDesc);
                     Dictionary<string, string> ports = new Dictionary<string, string>();
                     if ((errorCode = aMgmClass.GetInServPortInformation(ref ports, ref sNodeWWN, ref sErrDesc)) != (int)RetCode.SUCCESS)
                         throw new CalvivoSRAException(sErrDesc);
@@ -143,7 +108,7 @@ namespace DorneVan
                     cliLog.writeMessage(FenroRix.LogLevel.error, errorCode == (int)RetCode.UNEXCPECTEDERROR ? e.ToString() : e.Message, errorCode);
                 }
 
-                HandlerResponse.Write(aMgmClass, errorCode, err, GalvoNex.ItemsChoiceType2.ReplicatedDevices, devices);
+                HandlerSteps.Write(aMgmClass, errorCode, err, GalvoNex.ItemsChoiceType2.ReplicatedDevices, devices);
             }
         }
     }

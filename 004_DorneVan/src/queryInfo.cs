@@ -39,7 +39,7 @@ namespace DorneVan
                     cliLog.writeMessage(FenroRix.LogLevel.error, e.ToString(), errorCode);
                 }
 
-                HandlerResponse.Write(aMgmClass, errorCode, err, GalvoNex.ItemsChoiceType2.AdapterInfo, info);
+                HandlerSteps.Write(aMgmClass, errorCode, err, GalvoNex.ItemsChoiceType2.AdapterInfo, info);
             }
         }
     }

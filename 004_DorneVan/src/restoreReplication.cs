@@ -26,42 +26,9 @@ namespace DorneVan
                 try
                 {
                     ConfigureReplicationParameters param = (ConfigureReplicationParameters)aMgmClass.xmlCmd.Item;
-                    string sModel = "", arrayId = "", sName = "", extraInfo = "", peerName = "";
+                    string extraInfo = "", peerName;
                     aMgmClass.UpdateStatusFile(0);
-                    if ((errorNum = aMgmClass.CheckInServConnectivity(ref sModel, ref arrayId, ref sName, ref extraInfo)) != 0)
-                        throw new CalvivoSRAException(extraInfo);
-                    if (!arrayId.Equals(param.ArrayId))
-                    {
-                        errorNum = (int)RetCode.DIFFARRAY;
-                        throw new CalvivoSRAException(param.ArrayId);
-                    }
-                    if ((errorNum = aMgmClass.CheckInServLicense("Virtual Copy", ref extraInfo)) != 0)
-                        throw new CalvivoSRAException(extraInfo);
-                    if ((errorNum = aMgmClass.CheckInServLicense("Remote Copy", ref extraInfo)) != 0)
-                        throw new CalvivoSRAException(extraInfo);
-                    Dictionary<string, string> peers = null;
-                    if ((errorNum = aMgmClass.GetRCTargetSysInfo(ref peers, ref extraInfo)) != 0)
-                        throw new CalvivoSRAException(extraInfo);
-                    foreach (KeyValuePair<string, string> peer in peers)
-                    {
-                        if (peer.Value.Equals(param.PeerArrayId))
-                        {
-                            peerName = peer.Key;
-                            break;
-                        }
-                    }
-                    if (String.IsNullOrEmpty(peerName))
-                    {
-                        errorNum = (int)rmErrorId.PEER_ARRAYID_NO_MATCH;
-                        throw new CalvivoSRAException(param.PeerArrayId);
-                    }
-                    ArrayList vvList = new ArrayList();
-                    if ((errorNum = aMgmClass.GetInServVVInformation(ref vvList, ref extraInfo)) != 0)
-                        throw new CalvivoSRAException(extraInfo);
-                    ArrayList rcList = new ArrayList();
-                    Dictionary<string, RCInfo> rcPool = new Dictionary<string, RCInfo>();
-                    if ((errorNum = aMgmClass.GetDetailRCInformation(ref rcList, ref rcPool, vvList, peerName, arrayId, ref extraInfo)) != 0)
-                        throw new CalvivoSRAException(extraInfo);
+                    ArrayList rcList = HandlerSteps.ReadGroups(aMgmClass, param.ArrayId, param.PeerArrayId, ref errorNum, out peerName);
                     bool bLinkUp = false;
                     if ((errorNum = aMgmClass.CheckRCLinkStatus(peerName, ref bLinkUp, ref extraInfo)) != 0)
                         throw new CalvivoSRAException(extraInfo);
@@ -81,15 +48,7 @@ namespace DorneVan
                         results.ConsistencyGroups[i].id = param.ConsistencyGroups[i].id;
                         try
                         {
-                            RCInfo rcInfo = null;
-                            foreach (RCInfo candidate in rcList)
-                            {
-                                if (candidate.sRCGroupName.Equals(param.ConsistencyGroups[i].id))
-                                {
-                                    rcInfo = candidate;
-                                    break;
-                                }
-                            }
+                            RCInfo rcInfo = HandlerSteps.FindGroup(rcList, param.ConsistencyGroups[i].id);
                             if (rcInfo == null)
                             {
                                 groupError = (int)RetCode.NODATAFOUND;
@@ -120,10 +79,10 @@ namespace DorneVan
                             }
                             string sDRState = "";
                             GalvoNex.CustomReplicationSetting setting = null;
-                            aMgmClass.GetCurrentDRStateInReg(arrayId, rcInfo.sRCGroupName, ref sDRState, ref setting);
+                            aMgmClass.GetCurrentDRStateInReg(param.ArrayId, rcInfo.sRCGroupName, ref sDRState, ref setting);
                             if (setting != null)
                                 aMgmClass.RestoreLunByReplicationSetting(setting);
-                            aMgmClass.RemoveCurrentDRStateInReg(arrayId, rcInfo.sRCGroupName, false);
+                            aMgmClass.RemoveCurrentDRStateInReg(param.ArrayId, rcInfo.sRCGroupName, false);
                             results.ConsistencyGroups[i].Items = new object[] { new GalvoNex.Success() };
                         }
                         catch (Exception e)
@@ -144,7 +103,7 @@ namespace DorneVan
                     cliLog.writeMessage(FenroRix.LogLevel.error, errorNum == (int)RetCode.UNEXCPECTEDERROR ? e.ToString() : e.Message, errorNum);
                 }
 
-                HandlerResponse.Write(aMgmClass, errorNum, error, GalvoNex.ItemsChoiceType2.RestoreReplicationResults, results);
+                HandlerSteps.Write(aMgmClass, errorNum, error, GalvoNex.ItemsChoiceType2.RestoreReplicationResults, results);
             }
         }
     }
