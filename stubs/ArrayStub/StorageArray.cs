@@ -94,7 +94,7 @@ namespace ArrayStub
                     case "getversion": return Ok(TclWriter.List(s.versions));
                     case "getsys": return Ok(TclWriter.Write(s.system));
                     case "getlic": return Ok(TclWriter.Write(s.license));
-                    case "getdate": return Ok("{{0 {" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC}}}");
+                    case "getdate": return Ok("{{0 {" + Now() + "}}}");
                     case "getcpg": return Named(s.cpgs, w, c => c.name, "Invalid CPG name");
                     case "gethost": return Named(s.hosts, w, h => h.name, "Host {0} not found");
                     case "getld": return Ok("{}");
@@ -232,7 +232,7 @@ namespace ArrayStub
         /// <summary>Starts a task; the stand-in does its work at once, so it is reported done.</summary>
         string Task(string type, string name)
         {
-            string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC";
+            string now = Now();
             var t = new InServTask
             {
                 taskid = (nextTask++).ToString(), type = type, name = name, detail = "done", done = "1", cancelled = "0",
@@ -245,7 +245,7 @@ namespace ArrayStub
 
         void AddEvent(string message)
         {
-            s.events.Add(new EventLog { time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC", severity = "Informational", type = "Stand-in event", data = message });
+            s.events.Add(new EventLog { time = Now(), severity = "Informational", type = "Stand-in event", data = message });
         }
 
         string NewId() => (s.volumes.Select(v => int.Parse(v.id)).DefaultIfEmpty(0).Max() + 1).ToString();
@@ -266,7 +266,7 @@ namespace ArrayStub
             Set(vv, "tptype", tptype);
             Set(vv, "prnt", NoParent);
             Set(vv, "promote", "0"); // the stand-in promotes at once
-            Set(vv, "creatime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC");
+            Set(vv, "creatime", Now());
             s.volumes.Add(vv);
             return vv;
         }
@@ -461,7 +461,7 @@ namespace ArrayStub
                 case "syncrcopy":
                     if (!started) return Fail("Group " + name + " is not started");
                     SetVolumes(g, "Synced");
-                    info.grpsynctime = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC";
+                    info.grpsynctime = Now();
                     break;
                 case "failover":
                     if (started) return Fail("Group " + name + " is not stopped");
