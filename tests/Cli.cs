@@ -24,12 +24,16 @@ public sealed class Cli : IDisposable
         }
     }
 
-    /// <summary>Points the in-process service at the stand-in arrays' Tcl port (HKLM\SOFTWARE\ZENTETRA\RMWEBACCESS).</summary>
-    public Cli WithArrayPort(int port)
+    /// <summary>
+    /// Points the service at the stand-in arrays' Tcl port, and at a service port when one is
+    /// given (HKLM\SOFTWARE\ZENTETRA\RMWEBACCESS).
+    /// </summary>
+    public Cli WithArrayPort(int port, int servicePort = 0)
     {
         string file = Path.Combine(Registry, "LocalMachine", "software", "zentetra", "rmwebaccess", "values.xml");
         Directory.CreateDirectory(Path.GetDirectoryName(file));
-        File.WriteAllText(file, "<values>\n<value name=\"TCLNonSSLPort\"\ntype=\"int\">" + port + "</value>\n</values>\n");
+        File.WriteAllText(file, "<values>\n<value name=\"TCLNonSSLPort\"\ntype=\"int\">" + port + "</value>\n" +
+            (servicePort == 0 ? "" : "<value name=\"Port\"\ntype=\"string\">" + servicePort + "</value>\n") + "</values>\n");
         return this;
     }
 

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using TalteNia;
@@ -22,14 +21,8 @@ public sealed class RestService : IDisposable
 
     public RestService()
     {
-        var l = new TcpListener(IPAddress.Loopback, 0);
-        l.Start();
-        int port = ((IPEndPoint)l.LocalEndpoint).Port;
-        l.Stop();
-        string key = Path.Combine(registry.Registry, "LocalMachine", "software", "zentetra", "rmwebaccess");
-        Directory.CreateDirectory(key);
-        File.WriteAllText(Path.Combine(key, "values.xml"), "<values>\n<value name=\"Port\"\ntype=\"string\">" + port +
-            "</value>\n<value name=\"TCLNonSSLPort\"\ntype=\"int\">" + Array.Port + "</value>\n</values>\n");
+        int port = StandInArray.FreePort();
+        registry.WithArrayPort(Array.Port, port);
         var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalvivoTclWebServiceHost.exe") + "\"")
         { UseShellExecute = false, RedirectStandardOutput = true };
         psi.EnvironmentVariables["MONO_REGISTRY_PATH"] = registry.Registry;

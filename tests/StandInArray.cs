@@ -17,20 +17,23 @@ public sealed class StandInArray : IDisposable
 
     public StandInArray(string scenario = "site-a.json", string address = "127.0.0.1", int port = 0)
     {
-        if (port == 0)
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-        }
-        Port = port;
+        Port = port == 0 ? FreePort() : port;
         Address = address;
         process = Process.Start(new ProcessStartInfo("mono",
             "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ArrayStub.exe") + "\" --listen " + address + ":" + Port +
             " --scenario \"" + (Path.IsPathRooted(scenario) ? scenario : Path.Combine(Root, "stubs", "scenarios", scenario)) + "\"")
         { UseShellExecute = false, RedirectStandardOutput = true });
         process.StandardOutput.ReadLine(); // "Stand-in array on ..." once it listens
+    }
+
+    /// <summary>A loopback port that nothing listens on now.</summary>
+    public static int FreePort()
+    {
+        var l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
     }
 
     /// <summary>A CalvivoTclClient logged in to this stand-in.</summary>
