@@ -99,11 +99,15 @@ public class RestServiceTests : IClassFixture<RestService>
     {
         string session = svc.Session();
         svc.Call("POST", session + "CreateVV", "{" + Header + ",\"oInServVV\":[{\"name\":\"restvv\",\"virtualsz\":\"2097152\",\"blocksize\":\"512\",\"usr_cpg_name\":\"FC_r5\"}]}");
-        svc.Call("POST", session + "Mount", "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":[{\"rovname\":\"restvv\",\"rwvname\":\"restvv.rw\"}]}");
-        var export = RestService.Json<GetInServVlunResult>(svc.Call("GET", session + "VLun")).oInServVlun.Single(v => v.vname == "restvv.rw");
-        Assert.Equal("esxA", export.hname);
-        svc.Call("POST", session + "UnMount", "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":[{\"rovname\":\"restvv\",\"rwvname\":\"restvv.rw\",\"lun\":\"" + export.lun + "\"}]}");
-        svc.Call("DELETE", session + "VV/restvv?nowait=false");
+        string mount = "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":[{\"rovname\":\"restvv\"}]}";
+        svc.Call("POST", session + "Mount", mount);
+        svc.Call("POST", session + "Mount", mount); // a second mount of the same volume gets the next read-write name
+        var exports = RestService.Json<GetInServVlunResult>(svc.Call("GET", session + "VLun")).oInServVlun.Where(v => v.vname.StartsWith("restvv")).ToList();
+        Assert.Equal(new[] { "restvv.rw.0", "restvv.rw.1" }, exports.Select(v => v.vname).OrderBy(n => n));
+        Assert.All(exports, v => Assert.Equal("esxA", v.hname));
+        svc.Call("POST", session + "UnMount", "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":["
+            + string.Join(",", exports.Select(v => "{\"rovname\":\"restvv\",\"rwvname\":\"" + v.vname + "\",\"lun\":\"" + v.lun + "\"}")) + "]}");
+        svc.Call("DELETE", session + "VV/restvv?nowait=true");
         Assert.DoesNotContain(RestService.Json<GetInServVVResult>(svc.Call("GET", session + "VV")).oInServVV, v => v.name.StartsWith("restvv"));
     }
 

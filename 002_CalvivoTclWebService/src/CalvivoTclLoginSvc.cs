@@ -1591,7 +1591,7 @@ namespace CalvivoTclWebService
                                     // drill down when this call is disabled, system won't allow multiple snapshots from primary volume to mounted on the same host
                                     try
                                     {
-                                        InServVV[] vvcol = CalvivoCli.getvv(sRwVVname);
+                                        InServVV[] vvcol = CalvivoCli.getvv(sRwVVname + "." + rwVVID.ToString());
                                         if (vvcol == null)
                                         {
                                             commandOptStr += " " + mountInfo.oInServMount[i].rovname + ":" + sRwVVname + "." + rwVVID.ToString();

@@ -740,7 +740,7 @@ namespace CalvivoTcl
         //-------19---------
         public void removevv(string sVvName, bool noWait)
         {
-            string cmd = "{removevv " + (noWait ? " -nowait" : " ")
+            string cmd = "{removevv " + (noWait ? " -nowait " : " ")
                 + sVvName
                 + "}";
 

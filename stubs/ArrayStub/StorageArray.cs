@@ -183,7 +183,11 @@ namespace ArrayStub
         {
             string wwn = Option(w, "-w");
             if (wwn != null)
-                return Ok(TclWriter.List(s.volumes.Where(v => string.Equals(v.wwn, wwn, StringComparison.OrdinalIgnoreCase))));
+            {
+                // the array refuses a WWN it lacks
+                var byWwn = s.volumes.Where(v => string.Equals(v.wwn, wwn, StringComparison.OrdinalIgnoreCase)).ToList();
+                return byWwn.Count == 0 ? Fail("VV with WWN " + wwn + " not found") : Ok(TclWriter.List(byWwn));
+            }
             // a name that matches nothing gives an empty list, which the client reports as not found
             return Ok(TclWriter.List(s.volumes.Where(v => w.Count == 0 || v.name == w[0])));
         }
