@@ -1,5 +1,9 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Threading.Tasks;
 using CalvivoTcl;
 using TalteNia;
 using Xunit;
@@ -57,6 +61,26 @@ public class ArrayClientTests
             Assert.Equal("done", c.gettask(id, null).Single().detail);
             Assert.Equal("Stopped", c.getrcopy("groups", "rcg1").groupdata.Single().groupinfo.grpstate);
             c.Close();
+        }
+    }
+
+    [Fact]
+    public void AFailedOpenEndsAndCanBeTriedAgain()
+    {
+        // an array that closes each connection at once: Open ends instead of waiting for a reply
+        var closing = new TcpListener(IPAddress.Loopback, 0);
+        closing.Start();
+        new Thread(() => { try { while (true) closing.AcceptTcpClient().Close(); } catch (SocketException) { } }) { IsBackground = true }.Start();
+        var c = new CalvivoTclClient("127.0.0.1", "srmadmin", "srmpass", PasswordType.Clear, CalvivoTclClient.DonotUseSecureConnection, ((IPEndPoint)closing.LocalEndpoint).Port, "test");
+        for (int i = 0; i < 2; i++)
+            Assert.True(Task.Run(() => Assert.ThrowsAny<Exception>(() => c.Open())).Wait(30000));
+        closing.Stop();
+        // TLS to an array that answers in plain text: the handshake fails, and so does the next try
+        using (var array = new StandInArray())
+        {
+            var s = new CalvivoTclClient(array.Address, "srmadmin", "srmpass", PasswordType.Clear, CalvivoTclClient.UseSecureConnection, array.Port, "test");
+            Assert.ThrowsAny<Exception>(() => s.Open());
+            Assert.ThrowsAny<Exception>(() => s.Open());
         }
     }
 

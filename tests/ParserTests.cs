@@ -56,6 +56,8 @@ public class ParserTests
         Assert.Equal("1234", s.id);
         Assert.Equal("40", s.capacity.free);
         Assert.Equal(new[] { "n0", "n1" }, s.Nodes.Select(n => n.hname));
+        // a two-node array lists only its own nodes
+        Assert.Equal(new[] { "n0", "n1" }, Parse<InServSystem>("{sys1 1234 {100 40} {n0 10} {n1 11}}").Nodes.Select(n => n.hname));
     }
 
     [Fact]
@@ -102,5 +104,15 @@ public class ParserTests
     public void TypeWithoutInterfaceIsRefused()
     {
         Assert.ThrowsAny<System.Exception>(() => Parse<ResponseHeader>("{a}"));
+    }
+}
+
+public class CalvivoCryptoTests
+{
+    [Fact]
+    public void ACredentialThatDoesNotDecryptIsRefused()
+    {
+        // one byte is no whole cipher block
+        Assert.False(CalvivoCrypto.GenerateEncryptedDecryptedString(false, "{00}", new System.Text.StringBuilder(), 512));
     }
 }

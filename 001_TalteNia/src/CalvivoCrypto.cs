@@ -73,9 +73,16 @@ public class CalvivoCrypto
       }
       catch(Exception)
       {
-          if(oCryptoStream != null)
-	  oCryptoStream.Close();      
+          // Closing the crypto stream runs the final block transform again, which throws again
+          // after a failed one; that second failure is not this method's answer.
+          try
+          {
+             if(oCryptoStream != null)
+                oCryptoStream.Close();
+          }
+          catch(Exception) { }
           oStream.Close();
+          oCryptoAlgorithm.Clear();
        return false;
       }   
 

@@ -141,11 +141,10 @@ namespace CalvivoTcl
                 if (UsingSecureShell)
                 {
                     SslStream = new SslStream(Client.GetStream(), false);
-                    // override the default .NET 3.5 requirement for TLS 
-                    // for an SslStream did not work, so just use Ssl3. 
+                    // The protocol version is left to the system's defaults (SslProtocols.None).
                     SslStream.AuthenticateAsClient(InServHostName,
                          null,
-                         SslProtocols.Ssl3,
+                         SslProtocols.None,
                          false
                       );
                 }
@@ -155,6 +154,7 @@ namespace CalvivoTcl
                 }
 
 
+                WorkerHasExitEvent.Reset(); // a reader of an earlier, failed Open may have left it set
                 ReaderWorker.RunWorkerAsync();
                 TclList tList;
 
@@ -197,6 +197,7 @@ namespace CalvivoTcl
             catch (SocketException se)
             {
                 RMWALog.Always("Socket error occurred with connection to <" + InServHostName + ">. Additional info: " + se.ToString());
+                Close();
                 byte[] ISO8859_1Bytes = Encoding.ASCII.GetBytes(se.Message);
                 string ISO8859_1Encoded = Encoding.ASCII.GetString(ISO8859_1Bytes);
                 if (string.Compare(se.Message, ISO8859_1Encoded) != 0)
@@ -209,6 +210,7 @@ namespace CalvivoTcl
             catch (Exception ex)
             {
                 RMWALog.Always(ex.ToString());
+                Close(); // a failed handshake or login leaves no open socket, so Open can be tried again
                 throw ex;
             }
         }
@@ -229,7 +231,7 @@ namespace CalvivoTcl
 
         public void Close()
         {
-            if (Client.Connected)
+            if (Client != null && Client.Connected)
             {
                 if (!UsingSecureShell)
                 {
@@ -242,10 +244,10 @@ namespace CalvivoTcl
 
                 if (ReaderWorker.IsBusy)
                 {
-                    if (WorkerHasExitEvent.WaitOne(5000) == true	// Wait up to 5 seconds for worker to exit.
+                    if (WorkerHasExitEvent.WaitOne(5000) == false	// Wait up to 5 seconds for worker to exit.
                         && ReaderWorker.IsBusy == true)
                     {
-                        RMWALog.Always(sThreadID + " Network Stream worker thread does not exit as expected. A forcible termination has been applied.");
+                        RMWALog.Always(sThreadID + " Network Stream worker thread does not exit as expected. The client socket is closed to end it.");
                     }
                 }
 
@@ -875,8 +877,12 @@ namespace CalvivoTcl
                         }
                     }
                     if (WorkerHasExitEvent.WaitOne(1) == true)
-                    {// Stop further waiting
+                    {// Stop further waiting, once the last reply the worker read before the array closed the connection is taken
                         WorkerHasExitEvent.Set();
+                        lock (CalvivoTclOutputQueue)
+                        {
+                            if (CalvivoTclOutputQueue.Count > 0) continue;
+                        }
                         throw new Exception("Background worker thread has been terminated. No data is available.");
                     }
                     Thread.Sleep(1);
@@ -941,15 +947,11 @@ namespace CalvivoTcl
                     }
 
                     if (bytesRead == 0)
-                    {
-                        if (!Client.Connected)
-                        {// Exception or TCP termination
-                            RMWALog.Always("TCP connection is lost.");
-                            {
-                                break;
-                            }
+                    {// A read of zero bytes is the end of the stream: the array closed the connection
+                        RMWALog.Always("TCP connection is lost.");
+                        {
+                            break;
                         }
-                        Thread.Sleep(100);
                     }
                     else
                     {
@@ -1081,7 +1083,6 @@ namespace CalvivoTcl
                 do
                 {
 
-                    byte byteValue = (byte)SslStream.ReadByte();
                     i = SslStream.Read(buffer, 0, buffer.Length);
 
                     //Convert Data into string

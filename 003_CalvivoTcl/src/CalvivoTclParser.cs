@@ -109,9 +109,10 @@ namespace CalvivoTcl
 
                             Type gt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
                             object go = Activator.CreateInstance(gt);
-                            // Reads MaxNumElements consecutive positions starting at index;
-                            // entries that are empty or have fewer than two items are skipped.
-                            for (int i = index; i < (index + PInfo.CalvivoTclFiledAttr.MaxNumElements); i++)
+                            // Reads up to MaxNumElements consecutive positions starting at index,
+                            // as many as the list holds; entries that are empty or have fewer than
+                            // two items are skipped.
+                            for (int i = index; i < (index + PInfo.CalvivoTclFiledAttr.MaxNumElements) && i < tclList.Count; i++)
                             {
                                 TclList tL = new TclList(tclList[i]);
                                 if (!tL.IsEmpty && tL.Count >= 2)

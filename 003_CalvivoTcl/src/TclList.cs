@@ -89,9 +89,9 @@ namespace CalvivoTcl
             else
             {
                 MatchCollection mc = TclListExtractorEx.Matches(z);
-                // The whole inner text must form one match; more than one means stray text that
-                // the item pattern could not consume.
-                if (mc.Count != 1)
+                // The whole inner text must form one match; more than one, or one that leaves a
+                // stray brace out, means text that the item pattern could not consume.
+                if (mc.Count != 1 || mc[0].Value != z)
                     throw new Exception("Malformed InServ Data List: " + inp);
 
                 l = new string[mc[0].Groups["Items"].Captures.Count];
