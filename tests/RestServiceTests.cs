@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Runtime.Serialization.Json;
 using System.Text;
+using System.Threading.Tasks;
 using TalteNia;
 using Xunit;
 
@@ -109,6 +110,29 @@ public class RestServiceTests : IClassFixture<RestService>
             + string.Join(",", exports.Select(v => "{\"rovname\":\"restvv\",\"rwvname\":\"" + v.vname + "\",\"lun\":\"" + v.lun + "\"}")) + "]}");
         svc.Call("DELETE", session + "VV/restvv?nowait=true");
         Assert.DoesNotContain(RestService.Json<GetInServVVResult>(svc.Call("GET", session + "VV")).oInServVV, v => v.name.StartsWith("restvv"));
+    }
+
+    [Fact]
+    public void AFailedExportBatchRemovesOnlyTheExportsItMade()
+    {
+        string session = svc.Session();
+        Assert.Equal(HttpStatusCode.NotFound, Status(() => svc.Call("POST", session + "VLun", "{" + Header +
+            ",\"Action\":\"New\",\"oInServVlun\":[{\"vname\":\"a_vol1\",\"hname\":\"esxA\"},{\"vname\":\"nosuch\",\"hname\":\"esxA\"}]}")));
+        // a_vol1 was exported to esxA before the batch
+        Assert.Contains(RestService.Json<GetInServVlunResult>(svc.Call("GET", session + "VLun")).oInServVlun, v => v.vname == "a_vol1" && v.hname == "esxA");
+    }
+
+    [Fact]
+    public void MountEndsWhenTheArrayConnectionIsLost()
+    {
+        using (var own = new RestService())
+        {
+            string session = own.Session();
+            own.Array.Dispose();
+            var mount = Task.Run(() => Status(() => own.Call("POST", session + "Mount", "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":[{\"rovname\":\"a_vol1\"}]}")));
+            Assert.True(mount.Wait(60000));
+            Assert.Equal(HttpStatusCode.InternalServerError, mount.Result);
+        }
     }
 
     [Fact]

@@ -1183,6 +1183,7 @@ namespace CalvivoTclWebService
             {
                 if (CalvivoTclLoginSvc.CalvivoGlobResObj.bRunAsWebService) { WebOperationContext.Current.OutgoingResponse.Headers["Cache-Control"] = "no-cache"; }
                 GetInServVlunResult createdVlun = new GetInServVlunResult();
+                List<InServVlun> newVluns = new List<InServVlun>(); // the vluns this request made, which a failure removes
 
                 CalvivoTclClient CalvivoCli = RecordClientInfo(Guid);
                 try
@@ -1210,7 +1211,8 @@ namespace CalvivoTclWebService
                             {
                                 sHostName = vlunInfo.oInServVlun[i].hname;
 
-                                //doesn't matter if this fails.
+                                //doesn't matter if this fails; the previous host's list is not kept.
+                                oldVluns = null;
                                 try { oldVluns = CalvivoCli.getvlun(null, vlunInfo.oInServVlun[i].hname, VLUNOPTION.Template.ToString()); }
                                 catch (Exception) { }
 
@@ -1286,6 +1288,7 @@ namespace CalvivoTclWebService
                                 throw ex;
                             }
                             createdVlun.oInServVlun[i] = vluns[0];
+                            if (!bvlunExists) { newVluns.Add(vluns[0]); }
                         }
                         createdVlun.RespHeader.State = HttpStatusCode.OK.ToString();
                         createdVlun.RespHeader.RecordCount = vlunInfo.oInServVlun.Length;
@@ -1294,10 +1297,10 @@ namespace CalvivoTclWebService
                 }
                 catch (Exception ex)
                 {
-                    //clean up existing vluns if object isn't null
+                    //clean up the vluns this request created; those that existed before stay
                     if (createdVlun.oInServVlun.Length > 0)
                     {
-                        foreach (InServVlun vl in createdVlun.oInServVlun)
+                        foreach (InServVlun vl in newVluns)
                         {
                             if ((vl != null) && (!string.IsNullOrEmpty(vl.vname)))
                             {
@@ -1613,6 +1616,7 @@ namespace CalvivoTclWebService
                                             createdVVs.Add(mountInfo.oInServMount[i].rwvname);
                                             break;
                                         }
+                                        throw ex; // any other failure of the lookup ends the mount
                                     }
                                 }
                             }
@@ -1635,6 +1639,7 @@ namespace CalvivoTclWebService
                                         commandOptStr += " " + mountInfo.oInServMount[i].rovname + ":" + mountInfo.oInServMount[i].rwvname;
                                         createdVVs.Add(mountInfo.oInServMount[i].rwvname);
                                     }
+                                    else { throw ex; }
                                 }
                                 vlunInfo.oInServVlun[i].vname = mountInfo.oInServMount[i].rwvname;
                             }
@@ -3466,25 +3471,29 @@ namespace CalvivoTclWebService
             {
                 throw new Exception("No matching session is found for the requested operation");
             }
-            foreach (KeyValuePair<string, CalvivoTclSessionSvc> pair in CalvivoTclLoginSvc.CalvivoGlobResObj.sessionPool)
+            // The pool's lock keeps logins and the session monitor from changing it during the search.
+            lock (CalvivoTclLoginSvc.CalvivoGlobResObj.lockSessObject)
             {
-                //Loop and find the right session
-                string sessionKey = pair.Key.ToString();
-                if (string.Equals(sessionKey, Guid, StringComparison.Ordinal) ||
-                    sessionKey.EndsWith("/" + Guid, StringComparison.Ordinal))
+                foreach (KeyValuePair<string, CalvivoTclSessionSvc> pair in CalvivoTclLoginSvc.CalvivoGlobResObj.sessionPool)
                 {
-                     ////If TCL connection is in inconsistent status, attempt to reset the connection so the connection is fixed after request.
-                    lock (pair.Value.lockAccess)
+                    //Loop and find the right session
+                    string sessionKey = pair.Key.ToString();
+                    if (string.Equals(sessionKey, Guid, StringComparison.Ordinal) ||
+                        sessionKey.EndsWith("/" + Guid, StringComparison.Ordinal))
                     {
-                        pair.Value.dtLastAccessTime = DateTime.Now;
-                        if ((pair.Value.iTclConnTimeout > 0 &&
-                            pair.Value.WorkerOffHandle.WaitOne(0) &&
-                            !pair.Value.svcTclConnMonitorWorker.IsBusy) || !pair.Value.CalvivoCli.IsConn())
+                         ////If TCL connection is in inconsistent status, attempt to reset the connection so the connection is fixed after request.
+                        lock (pair.Value.lockAccess)
                         {
-                            pair.Value.EstablishTclConn(null);
+                            pair.Value.dtLastAccessTime = DateTime.Now;
+                            if ((pair.Value.iTclConnTimeout > 0 &&
+                                pair.Value.WorkerOffHandle.WaitOne(0) &&
+                                !pair.Value.svcTclConnMonitorWorker.IsBusy) || !pair.Value.CalvivoCli.IsConn())
+                            {
+                                pair.Value.EstablishTclConn(null);
+                            }
                         }
+                        return pair.Value.CalvivoCli;
                     }
-                    return pair.Value.CalvivoCli;
                 }
             }
 

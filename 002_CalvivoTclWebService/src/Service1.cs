@@ -138,7 +138,7 @@ namespace CalvivoTclWebService
 					CalvivoCli.Close();
 			} else {
 				// A set WorkerOffHandle means no monitor is running, so there is nothing to stop;
-				// with no monitor the client is not closed here.
+				// with no monitor the client is closed here.
 				if (WorkerOffHandle.WaitOne(0) == false) {
 					TerminateWorkerHandle.Set();
 					svcTclConnMonitorWorker.CancelAsync();
@@ -152,6 +152,8 @@ namespace CalvivoTclWebService
 					// Set again because a worker that did not exit in time never reached its
 					// completion handler.
 					WorkerOffHandle.Set();
+				} else if (CalvivoCli != null) {
+					CalvivoCli.Close();
 				}
 			}
 
@@ -180,9 +182,10 @@ namespace CalvivoTclWebService
 					// of time set by the caller
 					if (svcTclConnMonitorWorker.IsBusy == false) {
 						svcTclConnMonitorWorker.WorkerSupportsCancellation = true;
-						// The handlers are added on every start while the worker is idle, so after
-						// a reconnect DoWork and RunWorkerCompleted are each subscribed more than
-						// once.
+						// The handlers are taken off before they are added, so after a reconnect
+						// DoWork and RunWorkerCompleted are each subscribed once.
+						svcTclConnMonitorWorker.DoWork -= new System.ComponentModel.DoWorkEventHandler(tclConnMonitoringWorker_DoWork);
+						svcTclConnMonitorWorker.RunWorkerCompleted -= new System.ComponentModel.RunWorkerCompletedEventHandler(tclConnMonitoringWorker_RunWorkerCompleted);
 						svcTclConnMonitorWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(tclConnMonitoringWorker_DoWork);
 						svcTclConnMonitorWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(tclConnMonitoringWorker_RunWorkerCompleted);
 						svcTclConnMonitorWorker.RunWorkerAsync();
