@@ -64,6 +64,8 @@ public class AdminVerbTests
             RecordState(cli, "1234", "rcg1", "PrepareFailover");
             cli.Run("maybe\nno\n", "cleanstate", "-sysid", "1234", "-rcgroup", "rcg1");
             Assert.True(File.Exists(cli.KeyFile("Array", "1234", "rcg1")));
+            cli.Run(null, "cleanstate", "-sysid", "1234", "-rcgroup", "rcg1"); // the input ends with no answer
+            Assert.True(File.Exists(cli.KeyFile("Array", "1234", "rcg1")));
             var r = cli.Run("YES\n", "cleanstate", "-sysid", "1234", "-rcgroup", "rcg1");
             Assert.Contains("The DR state was removed.", r.Out);
             Assert.False(Directory.Exists(Path.GetDirectoryName(cli.KeyFile("Array", "1234", "rcg1"))));

@@ -41,6 +41,20 @@ public class FailoverTests
     }
 
     [Fact]
+    public void ASyncTaskThatEndedInErrorFailsItsGroup()
+    {
+        const string Task = "{{\"taskid\":\"{0}\",\"type\":\"remote_copy_sync\",\"name\":\"rcg1\",\"done\":\"1\",\"err\":\"{1}\",\"detail\":\"{2}\"}}";
+        using (var sites = new Sites(StandInArray.WithTasks("site-a.json", string.Format(Task, 900, "", "done"), string.Format(Task, 901, "link to rcg1.r lost", "failed"))))
+        using (var cli = new Cli().WithArrayPort(sites.A.Port))
+        {
+            var error = cli.Xml("querySyncStatus", "127.0.0.1", "<QuerySyncStatusParameters><ArrayId>10001</ArrayId><PeerArrayId>10002</PeerArrayId>" +
+                "<ConsistencyGroups><ConsistencyGroup id=\"rcg1\" syncId=\"syncing-900:901\"/></ConsistencyGroups></QuerySyncStatusParameters>").Descendants(N + "Error").Single();
+            Assert.Equal("1061", Code(error));
+            Assert.Contains("link to rcg1.r lost", error.Value);
+        }
+    }
+
+    [Fact]
     public void CheckFailoverReportsEachGroupAndRefusesDevices()
     {
         using (var sites = new Sites())

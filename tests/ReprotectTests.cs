@@ -69,7 +69,9 @@ public class ReprotectTests
     [Fact]
     public void RestoreFromASecondaryRevGroupRestoresTheOriginalRoles()
     {
-        using (var sites = new Sites())
+        // an earlier restore of the group that failed, long before this one
+        using (var sites = new Sites(StandInArray.WithTasks("site-a.json", "{\"taskid\":\"900\",\"type\":\"remote_copy_restore\",\"name\":\"rcg1\"," +
+            "\"done\":\"1\",\"err\":\"restore of rcg1 failed\",\"start_time\":\"2020-01-01 00:00:00 UTC\"}")))
         using (var cli = new Cli().WithArrayPort(sites.A.Port))
         {
             FailOver(cli);

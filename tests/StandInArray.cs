@@ -26,6 +26,14 @@ public sealed class StandInArray : IDisposable
         process.StandardOutput.ReadLine(); // "Stand-in array on ..." once it listens
     }
 
+    /// <summary>A copy of a shipped scenario whose array already holds these tasks, each a JSON object.</summary>
+    public static string WithTasks(string scenario, params string[] tasks)
+    {
+        string file = Path.Combine(Path.GetTempPath(), "scenario-" + Guid.NewGuid().ToString("N") + ".json");
+        File.WriteAllText(file, "{\"tasks\":[" + string.Join(",", tasks) + "]," + File.ReadAllText(Path.Combine(Root, "stubs", "scenarios", scenario)).TrimStart().Substring(1));
+        return file;
+    }
+
     /// <summary>A loopback port that nothing listens on now.</summary>
     public static int FreePort()
     {
@@ -61,10 +69,14 @@ public sealed class Sites : IDisposable
 {
     public readonly StandInArray A, B;
 
-    public Sites()
+    public Sites() : this("site-a.json") { }
+
+    internal Sites(string scenarioA)
     {
-        A = new StandInArray("site-a.json", "127.0.0.1");
+        A = new StandInArray(scenarioA, "127.0.0.1");
         B = new StandInArray("site-b.json", "127.0.0.2", A.Port);
+        if (Path.IsPathRooted(scenarioA))
+            File.Delete(scenarioA);
     }
 
     public void Dispose()

@@ -26,10 +26,11 @@ namespace DorneVan
 		/// </summary>
 		private const int BUFFER_SIZE = 8196;
 		/// <summary>
-		/// One stateful decoder is used for both stdout and stderr, so a multibyte character split
-		/// across reads on one stream can be mixed with bytes from the other.
+		/// Each stream has its own stateful decoder, since their reads complete on separate threads
+		/// and a multibyte character may be split across reads on one stream.
 		/// </summary>
 		private Decoder StreamDecode = System.Text.Encoding.UTF8.GetDecoder();
+		private Decoder ErrorStreamDecode = System.Text.Encoding.UTF8.GetDecoder();
 		private byte[] BufferReadStandardOutput = new byte[BUFFER_SIZE];
 		private byte[] BufferReadErrorOutput = new byte[BUFFER_SIZE];
 
@@ -115,16 +116,14 @@ namespace DorneVan
 			{
 				lock (InServErrorQueue)
 				{
-					// Error text alone means failure. If stdout has data as well, the continue
-					// skips this round and polls again. It still uses up one iteration and also
-					// skips the sleep.
+					// Error text means failure once the reply's prompt has reached stdout. Until
+					// then this round only waits, and sleeps like any other.
 					if (InServErrorQueue.Count > 0)
 					{
 						lock(InServOutputQueue)
 						{
-							if (InServOutputQueue.Count <= 0) continue;
+							if (InServOutputQueue.Count > 0) return false;
 						}
-						return false;
 					}
 				}
 				// Output reaches the queue only when a chunk ends with the "cli% " prompt, so true
@@ -215,8 +214,9 @@ namespace DorneVan
 					sErrMsg = e.Message;
 				}
 				cliLog.writeMessage(FenroRix.LogLevel.error, sErrMsg, iErrCode);
-				// A failed open leaves the session marked closed, so the next submit tries again
-				// from the start.
+				// A failed open closes the started process and leaves the session marked closed,
+				// so the next submit tries again from the start.
+				CloseInServSess();
 				bSessOpen = false;
 			}
 
@@ -254,13 +254,13 @@ namespace DorneVan
 			// Close session once on demand
 			if (bSessOpen == true)
 			{
-				// Closing the streams makes the pending async reads fail; with bSessOpen false,
-				// the callbacks then clear their flags and stop re-arming.
+				// Closing the streams makes the pending async reads fail or end; with bSessOpen
+				// already false, the callbacks then clear their flags and stop re-arming.
+				bSessOpen = false;
 				procInServCLI.StandardInput.Close();
 				procInServCLI.StandardOutput.Close();
 				procInServCLI.StandardError.Close();
 				procInServCLI.Close();
-				bSessOpen = false;
 				// Wait for the read callback return
 				for (int i = 0; i < 3; ++i)
 				{
@@ -352,7 +352,7 @@ namespace DorneVan
 							sStdoutput.Append(GetStandardOutputString());
 							return 0;
 						}
-						szStdErrStr = GetErrorOutputString();
+						szStdErrStr = GetErrorOutputString() ?? "";
 						// On the retry these messages mean the first attempt already took effect,
 						// so the command counts as a success.
 						if (sInServCmd.Contains("creategroupsv")) {
@@ -405,8 +405,10 @@ namespace DorneVan
 							new AsyncCallback(ReadOutputCallBack), objStdOut);
 						return;
 					}
-					// A zero-byte read means end of stream; no new read is started, but
-					// bStdOutCallBackOn stays true, so CloseInServSess waits out its full delay.
+					// A zero-byte read means end of stream; no new read is started, and the flag
+					// is cleared so that CloseInServSess need not wait.
+					if (iDataReadCount == 0)
+						bStdOutCallBackOn = false;
 					if (iDataReadCount > 0)
 					{
 						char[] CharRead = new char[BUFFER_SIZE];
@@ -451,10 +453,12 @@ namespace DorneVan
 							new AsyncCallback(ReadOutputCallBack), objErrOut);
 						return;
 					}
+					if (iDataReadCount == 0)
+						bStdErrOutCallBackOn = false;
 					if (iDataReadCount > 0)
 					{						
 						char[] CharRead = new char[BUFFER_SIZE];
-						int chars = StreamDecode.GetChars(
+						int chars = ErrorStreamDecode.GetChars(
 							BufferReadErrorOutput, 0, iDataReadCount, 
 							CharRead, 0);
 						if (chars > 0)

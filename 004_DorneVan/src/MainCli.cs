@@ -260,8 +260,10 @@ namespace DorneVan
             }
             catch (Exception cliAppExecptionInfo)
             {
-                // Any exception that escapes a command prints only its message.
+                // Any exception that escapes a command prints only its message, and the exit code
+                // tells the failure.
                 System.Console.WriteLine("Error Occurred : " + cliAppExecptionInfo.Message);
+                Environment.Exit(-1);
             }
 
         }
@@ -306,7 +308,7 @@ namespace DorneVan
 
         /// <summary>
         /// Loops until the input matches one of expectedString, ignoring case, and returns the
-        /// expected spelling, so "YES" returns "yes".
+        /// expected spelling, so "YES" returns "yes". The end of the input answers "no".
         /// </summary>
         private static string GetUserInput(int iMessageId, string[] expectedString)
         {
@@ -315,6 +317,8 @@ namespace DorneVan
             {
                 System.Console.WriteLine(arrayMgm.GetMessageStringById(iMessageId));
                 sOut = System.Console.ReadLine();
+                if (sOut == null)
+                    return "no";
                 
                 foreach (string expcStr in expectedString)
                 {

@@ -866,9 +866,8 @@ namespace DorneVan
                                     throw new CalvivoSRAException(sErrMsg);
                                 }
 
-                                // GetTaskStatus reports "active", "done", or the array's error
-                                // field verbatim. Any status that is neither "done" nor exactly
-                                // "failed" keeps this loop polling, and the loop has no deadline.
+                                // GetTaskStatus reports "active", "done" or "failed". An active
+                                // task keeps this loop polling, and the loop has no deadline.
                                 if (taskStatus.Equals("done"))
                                 {
                                     // remote copy group is recovered
@@ -1377,7 +1376,7 @@ namespace DorneVan
                     //max 12 hours for startrcopygroup
                     DateTime dtTimeOut = System.DateTime.Now;
                     DateTime dtStartTime = System.DateTime.Now;
-                    EventWaitHandle evhWait = new EventWaitHandle(false, EventResetMode.ManualReset);
+                    using EventWaitHandle evhWait = new EventWaitHandle(false, EventResetMode.ManualReset);
 
                     dtTimeOut = dtTimeOut.AddMinutes(MAX_PROMOTE_WAIT_TIMEOUT);
 
@@ -1459,7 +1458,7 @@ namespace DorneVan
 
                 DateTime dtStartTime = DateTime.Now;
                 DateTime dtTimeOut = DateTime.Now;
-                EventWaitHandle evhWait = new EventWaitHandle(false, EventResetMode.ManualReset);
+                using EventWaitHandle evhWait = new EventWaitHandle(false, EventResetMode.ManualReset);
                 StringBuilder stdOut = new StringBuilder();
                 StringBuilder stdErr = new StringBuilder();
                 // bIsInterrupted starts true and is cleared only when a full round finds no member
@@ -1770,7 +1769,7 @@ namespace DorneVan
                     {
                         iRetCode = (int)DorneVanErrorCodes.getInServRemoteCopyInfoFailed;
                         sErrMsg = stdErr.ToString();
-                        throw new System.Exception(sErrMsg);
+                        throw new CalvivoSRAException(sErrMsg);
                     }
 
                     Dictionary<String, String> dictTargets = new Dictionary<String, String>();
@@ -2955,7 +2954,7 @@ namespace DorneVan
                                     {
                                         String taskid = "";
                                         int iRet = 0;
-                                        if ((iRet = PromoteSnapshotToParent(volWithSnap[i].sRecoveryParentImageName, volWithSnap[i].sBaseName, ref taskid, ref sErrMsg)) == (int)DorneVanErrorCodes.retSucc)
+                                        if ((iRet = PromoteSnapshotToParent(volWithSnap[i].sROSnapName, volWithSnap[i].sBaseName, ref taskid, ref sErrMsg)) == (int)DorneVanErrorCodes.retSucc)
                                         {
                                             break;
                                         }
@@ -3097,7 +3096,7 @@ namespace DorneVan
                                 // ID; the first comment field must equal the recovery-point ID.
                                 if (vv.prnt.Equals(rc.subLocalVV.sVVID))
                                 {
-                                    if ((contents = vv.comment.Split(new char[] { '{', '}', '@', '\r', '"' }, StringSplitOptions.RemoveEmptyEntries)) != null && contents[0].Equals(rpEntry.id))
+                                    if ((contents = vv.comment.Split(new char[] { '{', '}', '@', '\r', '"' }, StringSplitOptions.RemoveEmptyEntries)).Length > 0 && contents[0].Equals(rpEntry.id))
                                     {
                                         rpEntry.Time = ConvertInServTimeToUTC(contents[1]);
                                         // When several snapshots of one member carry the ID, the
@@ -3210,8 +3209,8 @@ namespace DorneVan
 
                 TalteNia.GetInServVlunResult result = null;
                 // This method has no catch, so a failed vlun query leaves it as a CalvivoSRAException.
-                // Callers must catch it; only this path throws, and later removal errors are not
-                // checked.
+                // Callers must catch it; only this path throws, and a later removal error returns
+                // removeExportInfoFailed once every removal has been tried.
                 if ((result = calvivoCmdObj.getInServVlunList(ref sErrMsg, true)) == null)
                 {
                     iRetCode = (int)DorneVanErrorCodes.getRecoveryPointInfoFailed;
@@ -3255,11 +3254,15 @@ namespace DorneVan
                         var selectEntries = result.oInServVlun.Where(lun => lun.vname.Equals(rc.subLocalVV.sVVName));
                         actionObj.oInServVlun = selectEntries.ToArray();
                     }
+                    // A template and its active vluns are listed under one lun and host, and one
+                    // removal takes them all, so each lun and host is asked for once.
+                    actionObj.oInServVlun = actionObj.oInServVlun.GroupBy(lun => lun.lun + " " + lun.hname).Select(g => g.First()).ToArray();
                     //Remove 'ALL' lun entries
                     if (actionObj.oInServVlun != null && actionObj.oInServVlun.Length > 0)
                     {
                         actionObj.Action = TalteNia.VLUNACTION.Delete.ToString();
-                        calvivoCmdObj.removeInServVlun(ref sErrMsg, actionObj);
+                        if (calvivoCmdObj.removeInServVlun(ref sErrMsg, actionObj) == null)
+                            iRetCode = (int)DorneVanErrorCodes.removeExportInfoFailed;
                     }
 
                     // [Task#121] Begin-Unexported vv set from each member since it's been exported individually
@@ -3276,9 +3279,10 @@ namespace DorneVan
                             // plus the set name.
                             var selectEntries1 = result.oInServVlun.Where(lun => lun.vname.Equals("set:" + vvSet.name));
                             actionObj = new TalteNia.GetInServVlunAttributeResult();
-                            actionObj.oInServVlun = selectEntries1.ToArray();
+                            actionObj.oInServVlun = selectEntries1.GroupBy(lun => lun.lun + " " + lun.hname).Select(g => g.First()).ToArray();
                             actionObj.Action = TalteNia.VLUNACTION.Delete.ToString();
-                            calvivoCmdObj.removeInServVlun(ref sErrMsg, actionObj);
+                            if (calvivoCmdObj.removeInServVlun(ref sErrMsg, actionObj) == null)
+                                iRetCode = (int)DorneVanErrorCodes.removeExportInfoFailed;
                             unionHostListInRCSetUnion.Add(vvSet.name);
                         }
                         // [Task#121] End-Unexported vv set from each member since it's been exported individually
@@ -3506,8 +3510,12 @@ namespace DorneVan
                     // ignored and times in different zones compare as wall-clock values. Trimmed
                     // input shorter than 19 characters, or unparsable input, makes the method
                     // return 0, meaning equal.
-                    DateTime dtA = Convert.ToDateTime(tmp_a.Substring(0, 19));
-                    DateTime dtB = Convert.ToDateTime(tmp_b.Substring(0, 19));
+                    // The array's clock (GetInServTime) reads "Mon Oct  5 12:15:06 CDT 2009"
+                    // instead; its zone is dropped in the same way before it is read.
+                    Func<string, string, DateTime> toDateTime = (t, tmp) => Char.IsDigit(t, 0) ? Convert.ToDateTime(tmp.Substring(0, 19)) :
+                        DateTime.ParseExact(Regex.Replace(t, @" [A-Z]+ ", " "), "ddd MMM d HH:mm:ss yyyy", CultureInfo.InvariantCulture, DateTimeStyles.AllowInnerWhite);
+                    DateTime dtA = toDateTime(tA, tmp_a);
+                    DateTime dtB = toDateTime(tB, tmp_b);
                     return dtA.CompareTo(dtB);
                 }
                 catch (Exception e)
@@ -4049,23 +4057,24 @@ namespace DorneVan
         {
             int iRetCode = (int)DorneVanErrorCodes.retSucc;
 
-            TextReader reader = new StreamReader(sXmlInputFile);
-            XmlSerializer serializer = new XmlSerializer(typeof(FenroRix.Command));
-            // The log folder, level and size come from the request, so logging set up earlier in
-            // the run cannot use them.
-            xmlCmd = (FenroRix.Command)serializer.Deserialize(reader);
-
-            //Get log info
-            if ((iRetCode = cliLog.SetLogFolder(xmlCmd.LogDirectory)) != (int)DorneVanErrorCodes.retSucc)
+            using (TextReader reader = new StreamReader(sXmlInputFile))
             {
-                // A log folder that cannot be used becomes a global warning carrying the
-                // application's start-up path.
-                AddGlobalWarning(iRetCode, Application.StartupPath);
+                XmlSerializer serializer = new XmlSerializer(typeof(FenroRix.Command));
+                // The log folder, level and size come from the request, so logging set up earlier in
+                // the run cannot use them.
+                xmlCmd = (FenroRix.Command)serializer.Deserialize(reader);
+
+                //Get log info
+                if ((iRetCode = cliLog.SetLogFolder(xmlCmd.LogDirectory)) != (int)DorneVanErrorCodes.retSucc)
+                {
+                    // A log folder that cannot be used becomes a global warning carrying the
+                    // application's start-up path.
+                    AddGlobalWarning(iRetCode, Application.StartupPath);
+                }
+                cliLog.SetLogLevel(xmlCmd.LogLevel);
+                cliLog.GetLogFileNumber();
+                cliLog.GetLogSize();
             }
-            cliLog.SetLogLevel(xmlCmd.LogLevel);
-            cliLog.GetLogFileNumber();
-            cliLog.GetLogSize();
-            reader.Close();
 
             LogXmlContent(sXmlInputFile);
         }
@@ -4074,10 +4083,10 @@ namespace DorneVan
         {
             try
             {
-                String savedFilePath = Path.GetTempFileName() + DateTime.Now.Ticks.ToString();
+                String savedFilePath = Path.GetTempFileName();
                 // The masking works on a temporary copy so the request file itself is not
-                // modified.
-                File.Copy(xmlFilePath, savedFilePath);
+                // modified; the copy replaces the empty file GetTempFileName made.
+                File.Copy(xmlFilePath, savedFilePath, true);
 
                 //Remove password
                 XmlDocument xmlDoc = new XmlDocument();
@@ -4604,8 +4613,10 @@ namespace DorneVan
                         {
                             if (!outObj.oInServTask[0].err.Equals("{}"))
                             {
-                                // When Task has been completed with error
-                                sTaskStatus = outObj.oInServTask[0].err;
+                                // When Task has been completed with error: the error text becomes
+                                // the detail that callers report
+                                sTaskStatus = "failed";
+                                sDetailedStatus = outObj.oInServTask[0].err;
                             }
                             else
                             {
@@ -5316,7 +5327,7 @@ namespace DorneVan
                     // it is removed first. An RW failure is only logged. An RO failure sets
                     // remVVROSnapFailure. If the RO lookup is not "OK", the code becomes undefined
                     // and nothing is removed.
-                    if (outObj.RespHeader.State.Equals("OK"))
+                    if (outObj != null && outObj.RespHeader.State.Equals("OK"))
                     {
                         //Remove readwrite snapshot first
                         if (!(calvivoCmdObj.removeInServVV(ref sErrMsg, "SRM_RW_" + sVVID)))

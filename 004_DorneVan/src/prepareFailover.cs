@@ -90,7 +90,8 @@ namespace DorneVan
                             xmlConsistencyGroupsResults.ConsistencyGroups[i].id = xmlCmd.ConsistencyGroups[i].id;
                             try
                             {
-                                mutexLock = new Mutex(true, "Global\\ZENTETRA.SRA.PrepareFailoverMutexLock." + xmlCmd.ConsistencyGroups[i].id);
+                                // Not owned on creation: WaitOne takes it once, for the one ReleaseMutex below.
+                                mutexLock = new Mutex(false, "Global\\ZENTETRA.SRA.PrepareFailoverMutexLock." + xmlCmd.ConsistencyGroups[i].id);
 
                                 try
                                 {
@@ -293,6 +294,10 @@ namespace DorneVan
                                                             null, // run failover in full mode, remove all luns
                                                             ref originalRCG1,
                                                             ref group_output);
+                                        if (group_status != 0)
+                                        {
+                                            throw new CalvivoSRAException(group_output);
+                                        }
 
                                         // Record current DR operation state
                                         aMgmClass.SetCurrentDRStateInReg(

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using System.Xml.Serialization;
 using System.Xml;
 using System.IO;
@@ -156,8 +157,8 @@ namespace DorneVan
                         {
                             GalvoNex.ReplicationSettingsConsistencyGroups rscg = new GalvoNex.ReplicationSettingsConsistencyGroups();
 
-                            // Per-group error state, reset for each ConsistencyGroups item, so
-                            // that a group-level failure does not touch nRetCode.
+                            // Per-group error state, reset for each requested id, so that a
+                            // group-level failure does not touch nRetCode or the next id.
                             int nCGErrCode = 0;
                             String sCGErrMsg = "";
 
@@ -170,6 +171,7 @@ namespace DorneVan
                             for (int idxCG = 0; idxCG < srmCG.ConsistencyGroup.Length; idxCG++)
                             {
                                 Boolean bFound = false;
+                                nCGErrCode = 0;
                                 rscg.ConsistencyGroup[idxCG] = new GalvoNex.ReplicationSettingsById();
                                 rscg.ConsistencyGroup[idxCG].id = srmCG.ConsistencyGroup[idxCG].id;
 
@@ -266,7 +268,9 @@ namespace DorneVan
                             }
 
                             // Assigned after every id has been processed, so the result holds an
-                            // entry for each requested id.
+                            // entry for each requested id, after those of earlier items.
+                            if (replicationsResult.Item != null)
+                                rscg.ConsistencyGroup = replicationsResult.Item.ConsistencyGroup.Concat(rscg.ConsistencyGroup).ToArray();
                             replicationsResult.Item = rscg;
                         }
                         else

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace DorneVan
 {
@@ -274,6 +275,9 @@ namespace DorneVan
 								}
 							}
 							aMgmClass.UpdateStatusFile(80);
+							// The groups of an earlier item stay in the result, ahead of these.
+							if (syncResult.Item != null)
+								groupResults.ConsistencyGroup = syncResult.Item.ConsistencyGroup.Concat(groupResults.ConsistencyGroup).ToArray();
 							syncResult.Item = groupResults;
 						} //for
 					}

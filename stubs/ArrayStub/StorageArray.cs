@@ -39,6 +39,14 @@ namespace ArrayStub
 
         static string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " UTC";
 
+        /// <summary>The clock as getdate reads it: "Mon Oct  5 12:15:06 UTC 2009 (1254762906579)".</summary>
+        static string Clock()
+        {
+            DateTime now = DateTime.Now;
+            return now.ToString("ddd MMM ", System.Globalization.CultureInfo.InvariantCulture) + now.Day.ToString().PadLeft(2) +
+                now.ToString(" HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + " UTC " + now.Year + " (" + new DateTimeOffset(now).ToUnixTimeMilliseconds() + ")";
+        }
+
         static string Ok(string data) => "0 " + data;
         static string Fail(string message) => "1 {" + message + "}";
 
@@ -94,7 +102,7 @@ namespace ArrayStub
                     case "getversion": return Ok(TclWriter.List(s.versions));
                     case "getsys": return Ok(TclWriter.Write(s.system));
                     case "getlic": return Ok(TclWriter.Write(s.license));
-                    case "getdate": return Ok("{{0 {" + Now() + "}}}");
+                    case "getdate": return Ok("{{0 {" + Clock() + "}}}");
                     case "getcpg": return Named(s.cpgs, w, c => c.name, "Invalid CPG name");
                     case "gethost": return Named(s.hosts, w, h => h.name, "Host {0} not found");
                     case "getld": return Ok("{}");
