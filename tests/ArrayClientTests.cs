@@ -65,7 +65,7 @@ public class ArrayClientTests
     }
 
     [Fact]
-    public void AFailedOpenEndsAndCanBeTriedAgain()
+    public async Task AFailedOpenEndsAndCanBeTriedAgain()
     {
         // an array that closes each connection at once: Open ends instead of waiting for a reply
         var closing = new TcpListener(IPAddress.Loopback, 0);
@@ -73,7 +73,11 @@ public class ArrayClientTests
         new Thread(() => { try { while (true) closing.AcceptTcpClient().Close(); } catch (SocketException) { } }) { IsBackground = true }.Start();
         var c = new CalvivoTclClient("127.0.0.1", "srmadmin", "srmpass", PasswordType.Clear, CalvivoTclClient.DonotUseSecureConnection, ((IPEndPoint)closing.LocalEndpoint).Port, "test");
         for (int i = 0; i < 2; i++)
-            Assert.True(Task.Run(() => Assert.ThrowsAny<Exception>(() => c.Open())).Wait(30000));
+        {
+            Task open = Task.Run(() => Assert.ThrowsAny<Exception>(() => c.Open()));
+            Assert.Same(open, await Task.WhenAny(open, Task.Delay(30000)));
+            await open;
+        }
         closing.Stop();
         // TLS to an array that answers in plain text: the handshake fails, and so does the next try
         using (var array = new StandInArray())

@@ -123,15 +123,15 @@ public class RestServiceTests : IClassFixture<RestService>
     }
 
     [Fact]
-    public void MountEndsWhenTheArrayConnectionIsLost()
+    public async Task MountEndsWhenTheArrayConnectionIsLost()
     {
         using (var own = new RestService())
         {
             string session = own.Session();
             own.Array.Dispose();
             var mount = Task.Run(() => Status(() => own.Call("POST", session + "Mount", "{" + Header + ",\"hname\":\"esxA\",\"oInServMount\":[{\"rovname\":\"a_vol1\"}]}")));
-            Assert.True(mount.Wait(60000));
-            Assert.Equal(HttpStatusCode.InternalServerError, mount.Result);
+            Assert.Same(mount, await Task.WhenAny(mount, Task.Delay(60000)));
+            Assert.Equal(HttpStatusCode.InternalServerError, await mount);
         }
     }
 
