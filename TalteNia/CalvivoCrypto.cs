@@ -31,7 +31,7 @@ public class CalvivoCrypto
       CryptoStream oCryptoStream = null;
 
       byte[] CredentialInBytes;
-      string sEncryptedDecryptedString = "KEY_PLACEHOLDER_0123456789ABCDEF";
+      string sKeyString = "KEY_PLACEHOLDER_0123456789ABCDEF";
 
       try
       { 
@@ -52,8 +52,8 @@ public class CalvivoCrypto
       }
 
       //Setup Key and Initialization Vector for encryption/decryption
-      byte[] bKey = Encoding.ASCII.GetBytes(sEncryptedDecryptedString.ToCharArray(), 0, 32);
-      byte[] bIV = Encoding.ASCII.GetBytes(sEncryptedDecryptedString.ToCharArray(), 0, 16);
+      byte[] bKey = Encoding.ASCII.GetBytes(sKeyString.ToCharArray(), 0, 32);
+      byte[] bIV = Encoding.ASCII.GetBytes(sKeyString.ToCharArray(), 0, 16);
 
       //Now Setup the stream Depending upon whether we want to encrypt or decrypt the data
       if(bEncryptString == true)

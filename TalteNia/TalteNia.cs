@@ -475,8 +475,8 @@ namespace TalteNia
     }
 
     /// <summary>
-    /// Login details passed to the service; PassType says whether Password holds a password or an
-    /// access token.
+    /// Login details passed to the service; PassType says how Password is given: AES-encrypted,
+    /// array-encrypted or in clear.
     /// </summary>
     [DataContract] public class CalvivoLogin
     {
@@ -508,8 +508,7 @@ namespace TalteNia
 /// Result of one snapshot promotion; ErrorMessage is set by whoever fills the object, per
 /// promotion, apart from the shared response header.
 /// </summary>
-[
-    DataContract] public class InServPromote
+[DataContract] public class InServPromote
     {
         /// <summary>
         /// Plain int, so an unset task id reads as 0.
