@@ -176,7 +176,7 @@ namespace CalvivoTcl
                 VerifyTclOutput(tList, 2, "0", "gettpdinterface failed");
 
                 CalvivoInterfacesMasterDictDict = new CalvivoInterfaces(tList[1]);
-                AddCustomeInterfaces();
+                AddCustomInterfaces();
 
                 // Step 4: get system version
                 InServVersion[] cVer = getversion();
@@ -215,7 +215,7 @@ namespace CalvivoTcl
             }
         }
 
-        public void AddCustomeInterfaces()
+        public void AddCustomInterfaces()
         {
             CalvivoInterfacesMasterDictDict.Add("getdateInd", // dictionary name
                         new Dictionary<string, int>()
@@ -344,7 +344,7 @@ namespace CalvivoTcl
                         list = new T[lists.Count];
                         for (int i = 0; i < lists.Count; i++)
                         {
-                            list[i] = CalvivoTclParser.PopulateInservObject<T>(CalvivoInterfacesMasterDictDict,
+                            list[i] = CalvivoTclParser.PopulateInServObject<T>(CalvivoInterfacesMasterDictDict,
                                                 new TclList(lists[i]));
                         }
                     }
@@ -352,7 +352,7 @@ namespace CalvivoTcl
                 case CalvivoTclOutputFormat.TclList:
                     {
                         list = new T[1];
-                        list[0] = CalvivoTclParser.PopulateInservObject<T>(CalvivoInterfacesMasterDictDict,
+                        list[0] = CalvivoTclParser.PopulateInServObject<T>(CalvivoInterfacesMasterDictDict,
                                             new TclList(bFakeList ? "{ }" : tList[1]));
                     }
                     break;
@@ -380,7 +380,7 @@ namespace CalvivoTcl
             // does it contain the right number of items
             VerifyTclOutput(tList, 2, "0", cmd + " command failed");
 
-            T t = CalvivoTclParser.PopulateInservObject<T>(CalvivoInterfacesMasterDictDict, new TclList(tList[1]));
+            T t = CalvivoTclParser.PopulateInServObject<T>(CalvivoInterfacesMasterDictDict, new TclList(tList[1]));
             return t;
         }
 
@@ -1043,7 +1043,7 @@ namespace CalvivoTcl
         }
         #endregion
 
-        #region Aux wprkflow
+        #region Aux workflow
         #region internal methods
 
         /// <summary>

@@ -12,7 +12,7 @@ namespace CalvivoTcl
 	/// </summary>
     public static class CalvivoTclParser
     {
-        public static T PopulateInservObject<T>(CalvivoInterfaces interfaces, TclList tclList) where T : new()
+        public static T PopulateInServObject<T>(CalvivoInterfaces interfaces, TclList tclList) where T : new()
         {
             Type t = typeof(T);
             return (T)PopulateInServObjectCommon(interfaces, tclList, t);
@@ -22,7 +22,7 @@ namespace CalvivoTcl
         /// Keys of the form "listName,field" map to entries keyed by field, with values taken from
         /// tL at that key's interface index.
         /// </summary>
-        private static Dictionary<string, string> ConvertTclLIstToDictionary(CalvivoInterfaces interfaces, string interfaceName, string listName, TclList tL)
+        private static Dictionary<string, string> ConvertTclListToDictionary(CalvivoInterfaces interfaces, string interfaceName, string listName, TclList tL)
         {
             Dictionary<string, string> dict = new Dictionary<string, string>();
 
@@ -61,20 +61,20 @@ namespace CalvivoTcl
 
                 string interfaceName = interfaceAttr.CalvivoTclInterfaceName;
                 foreach (var PInfo in from PropertyInfo p in t.GetProperties()
-                                      where (Attribute[])p.GetCustomAttributes(typeof(CalvivoTclFieldAttribute), false) as CalvivoTclFieldAttribute[] != null 
+                                      where p.GetCustomAttributes(typeof(CalvivoTclFieldAttribute), false) as CalvivoTclFieldAttribute[] != null 
                                      where (p.GetCustomAttributes(typeof(CalvivoTclFieldAttribute), false) as CalvivoTclFieldAttribute[]).Length == 1
                                      from CalvivoTclFieldAttribute f in (p.GetCustomAttributes(typeof(CalvivoTclFieldAttribute), false) as CalvivoTclFieldAttribute[])                                    
-                                     select new { Prop = p, CalvivoTclFiledAttr = f }
+                                     select new { Prop = p, CalvivoTclFieldAttr = f }
                 )
                 {
 
-                    int index = interfaces.GetInterfaceIndex(interfaceName, PInfo.CalvivoTclFiledAttr.CalvivoTclFieldName);
+                    int index = interfaces.GetInterfaceIndex(interfaceName, PInfo.CalvivoTclFieldAttr.CalvivoTclFieldName);
                     // Fields with no index, or beyond the end of this list, are left at their
                     // constructor values.
                     if (index == -1 || tclList.Count <= index)
                         continue;
 
-                    switch (PInfo.CalvivoTclFiledAttr.CalvivoTclFieldType)
+                    switch (PInfo.CalvivoTclFieldAttr.CalvivoTclFieldType)
                     {
                         case CalvivoTclInterfaceFieldType.Scalar:
                             PInfo.Prop.SetValue(retObj, tclList[index], null);
@@ -84,7 +84,7 @@ namespace CalvivoTcl
                             TclList tT = new TclList(tclList[index]);
                             if (!tT.IsEmpty)
                             {
-                                object eO = PopulateInServObjectCommon(interfaces, tT, PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                                object eO = PopulateInServObjectCommon(interfaces, tT, PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                                 PInfo.Prop.SetValue(retObj, eO, null);
                             }
                             break;
@@ -93,7 +93,7 @@ namespace CalvivoTcl
                             TclList tT1 = new TclList(tclList[index]);
                             if (!tT1.IsEmpty)
                             {
-                                Type lt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                                Type lt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                                 object ge = Activator.CreateInstance(lt);
                                 for (int i = 0; i < tT1.Count; i++)
                                 {
@@ -104,20 +104,20 @@ namespace CalvivoTcl
                             break;
 
                         case CalvivoTclInterfaceFieldType.FixedLengthInlineArrayOfTclLists:
-                            if (PInfo.CalvivoTclFiledAttr.MaxNumElements == 0)
+                            if (PInfo.CalvivoTclFieldAttr.MaxNumElements == 0)
                                 throw (new Exception("PopulateInServObject: MaxNumElements = 0 for array subtype"));
 
-                            Type gt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                            Type gt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                             object go = Activator.CreateInstance(gt);
                             // Reads up to MaxNumElements consecutive positions starting at index,
                             // as many as the list holds; entries that are empty or have fewer than
                             // two items are skipped.
-                            for (int i = index; i < (index + PInfo.CalvivoTclFiledAttr.MaxNumElements) && i < tclList.Count; i++)
+                            for (int i = index; i < (index + PInfo.CalvivoTclFieldAttr.MaxNumElements) && i < tclList.Count; i++)
                             {
                                 TclList tL = new TclList(tclList[i]);
                                 if (!tL.IsEmpty && tL.Count >= 2)
                                 {
-                                    object eO = PopulateInServObjectCommon(interfaces, tL, PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                                    object eO = PopulateInServObjectCommon(interfaces, tL, PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                                     go.GetType().InvokeMember("Add", BindingFlags.InvokeMethod, null, go, new object[] { eO });
                                 }
                             }
@@ -125,7 +125,7 @@ namespace CalvivoTcl
                             break;
 
                         case CalvivoTclInterfaceFieldType.VariableLengthInlineTclListOfTclLists:
-                            Type sgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                            Type sgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                             object sgo = Activator.CreateInstance(sgt);
                             // Consumes every position from index to the end of the list, so such a
                             // field must map to the last positions.
@@ -134,7 +134,7 @@ namespace CalvivoTcl
                                 TclList tL = new TclList(tclList[i]);
                                 if (!tL.IsEmpty && tL.Count >= 2)
                                 {
-                                    object eO = PopulateInServObjectCommon(interfaces, tL, PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                                    object eO = PopulateInServObjectCommon(interfaces, tL, PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                                     sgo.GetType().InvokeMember("Add", BindingFlags.InvokeMethod, null, sgo, new object[] { eO });
                                 }
                             }
@@ -142,7 +142,7 @@ namespace CalvivoTcl
                             break;
 
                         case CalvivoTclInterfaceFieldType.SpecialField_GetHostPStart:
-                            Type pgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                            Type pgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                             object pgo = Activator.CreateInstance(pgt);
 
                             Type ft = typeof(InServHostFcPort);
@@ -178,7 +178,7 @@ namespace CalvivoTcl
                             goto case CalvivoTclInterfaceFieldType.VariableLengthInlineTclListOfTclLists;
 
                         case CalvivoTclInterfaceFieldType.TclListOfTclLists:
-                            Type loT = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                            Type loT = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                             object iO = Activator.CreateInstance(loT);
                             TclList vT = new TclList(tclList[index]);
 
@@ -187,7 +187,7 @@ namespace CalvivoTcl
                                 TclList uT = new TclList(vT[i]);
                                 if (!uT.IsEmpty)
                                 {
-                                    object eO = PopulateInServObjectCommon(interfaces, uT, PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                                    object eO = PopulateInServObjectCommon(interfaces, uT, PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                                     iO.GetType().InvokeMember("Add", BindingFlags.InvokeMethod, null, iO, new object[] { eO });
                                     // The property is set only once a non-empty item is added, so
                                     // an all-empty list leaves it at its constructor value.
@@ -197,7 +197,7 @@ namespace CalvivoTcl
                             break;
 
                         case CalvivoTclInterfaceFieldType.SpecialField_GetVVCpgList:
-                            Type hgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFiledAttr.ReturnObjectType);
+                            Type hgt = typeof(List<>).MakeGenericType(PInfo.CalvivoTclFieldAttr.ReturnObjectType);
                             object hgo = Activator.CreateInstance(hgt);
                             for (int i = index; i < tclList.Count; i++)
                             {

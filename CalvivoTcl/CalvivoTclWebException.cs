@@ -7,10 +7,10 @@ namespace CalvivoTcl {
 	/// response.
 	/// </summary>
 	public class CalvivoTclWebException : Exception {
-		#region extra exceptio diagnostics
+		#region extra exception diagnostics
 		public HttpStatusCode StatusCode { get; set; }
 		public String StatusDescription { get; set; }
-		#endregion//extra exceptio diagnostics
+		#endregion//extra exception diagnostics
 		public CalvivoTclWebException (String s) : base (s) {
 		}
 	}

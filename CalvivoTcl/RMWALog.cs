@@ -203,11 +203,10 @@ namespace CalvivoTcl
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 // Rotation errors are swallowed; logging continues against whatever file OpenTrace
                 // then opens.
-                String message = e.Message;
             }
 
         }

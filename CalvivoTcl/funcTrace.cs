@@ -15,9 +15,8 @@ namespace CalvivoTcl
         {
             // Frame 1 is the caller of this constructor, so the logged name is the method that
             // created the trace object.
-            StackFrame treaceFrame = new StackFrame(1, true);
-            StackTrace traceStack = new StackTrace(treaceFrame);
-            sMethodName = treaceFrame.GetMethod().Name;
+            StackFrame traceFrame = new StackFrame(1, true);
+            sMethodName = traceFrame.GetMethod().Name;
             RMWALog.Write2(LogCategory.Info, RMWALog.HighTraceLevel, sMethodName, "Call Enter.");
         }
 

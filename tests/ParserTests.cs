@@ -36,7 +36,7 @@ public class ParserTests
         "{getsetInd {{id 0} {name 1} {members 2}}}";
 
     static T Parse<T>(string data) where T : new() =>
-        CalvivoTclParser.PopulateInservObject<T>(new CalvivoInterfaces(Interfaces), new TclList(data));
+        CalvivoTclParser.PopulateInServObject<T>(new CalvivoInterfaces(Interfaces), new TclList(data));
 
     [Fact]
     public void ReadsInterfacePositionsAndAddsBuiltInLicenceLayout()
