@@ -23,7 +23,7 @@ namespace CalvivoTclWebService
         public static string BaseUrl { get; private set; }      // The base URL that WCF uses to launch
         public static int tclportSSL { get; private set; } //send request to the CALVIVO SSL port
         public static int tclportNonSSL { get; private set; } //send request to the CALVIVO non SSL port
-        public static bool IsInitailized { get { return bHasInitialized; } }
+        public static bool IsInitialized { get { return bHasInitialized; } }
 
         public static CalvivoGlobalResource CalvivoGlobResObj = new CalvivoGlobalResource();
         static bool bHasInitialized = false;
@@ -158,12 +158,12 @@ namespace CalvivoTclWebService
                         }
 
                         //we should have raw crypted password from this point
-                        StringBuilder sPass = new StringBuilder(512);
+                        StringBuilder sPass = new StringBuilder(CalvivoCrypto._MAX_STRING_LENGTH);
                         if (PassType == (int)PasswordType.AESEncrypt)
                         {
                             try
                             {
-                                if (CalvivoCrypto.GenerateEncryptedDecryptedString(false, Password, sPass, 512) != true)
+                                if (CalvivoCrypto.GenerateEncryptedDecryptedString(false, Password, sPass, CalvivoCrypto._MAX_STRING_LENGTH) != true)
                                 {
                                     throw new Exception();
                                 }
@@ -953,7 +953,7 @@ namespace CalvivoTclWebService
             }
         }
         /// <summary>
-        /// Thid function returns a collection of all active lun templates
+        /// This function returns a collection of all active lun templates
         /// </summary>
         public GetInServVlunResult GetVlunCollection(string InServ, string User, string Guid, string arg)
         {
@@ -994,7 +994,7 @@ namespace CalvivoTclWebService
         }
 
         /// <summary>
-        /// Thid function returns a collection of all active lun templates
+        /// This function returns a collection of all active lun templates
         /// </summary>
         public GetInServVlunResult GetVlunCollection(string InServ, string User, string Guid, string hostname, string arg)
         {
@@ -1059,7 +1059,7 @@ namespace CalvivoTclWebService
         }
 
         /// <summary>
-        /// Thid function returns a given active lun template information
+        /// This function returns a given active lun template information
         /// </summary>
         public GetInServVlunResult GetVlun(string InServ, string User, string Guid, string VvName, string arg)
         {
@@ -1582,7 +1582,7 @@ namespace CalvivoTclWebService
                             vlunInfo.oInServVlun[i] = new InServVlun();
                             vlunInfo.oInServVlun[i].hname = mountInfo.hname;
 
-                            //We need to crate the read-write VV for the snapshots
+                            //We need to create the read-write VV for the snapshots
                             if (string.IsNullOrEmpty(mountInfo.oInServMount[i].rwvname))
                             {
                                 int rwVVID = 0;
@@ -3378,7 +3378,7 @@ namespace CalvivoTclWebService
         {
             using (new funcTrace())
             {
-                string sServicePort = 9998.ToString();
+                string sServicePort = ConstData.CONN_PORT_DEFAULT.ToString();
                 ReloadLogInfo();
                 ReloadSessionInfo(true, ref sServicePort);
 
@@ -3395,7 +3395,7 @@ namespace CalvivoTclWebService
                 /// Read registry for debug file settings
 
                 string logpath = "";
-                int loglevel = 10;
+                int loglevel = ConstData.LOG_DEFAULT_LEVEL;
 
                 try
                 {
@@ -3403,7 +3403,7 @@ namespace CalvivoTclWebService
                          Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZENTETRA\\RMWEBACCESS");
                     logpath = (string)regkey.GetValue("LogPath", "");
                     if (logpath.EndsWith("\\") == false) { logpath += "\\"; }
-                    loglevel = (int)regkey.GetValue("LogLevel", 10);
+                    loglevel = (int)regkey.GetValue("LogLevel", ConstData.LOG_DEFAULT_LEVEL);
                     regkey.Close();
                 }
                 catch (Exception) { }
@@ -3425,22 +3425,22 @@ namespace CalvivoTclWebService
         {
             using (new funcTrace())
             {
-                CalvivoGlobResObj.SetSessionTimeOut(5); //set the default to 5 minutes
+                CalvivoGlobResObj.SetSessionTimeOut(ConstData.SESSION_TIMEOUT_DEFAULT_HOUR); //set the default to 5 hours
 
                 //When bGetPort is set to true, mean the service is started with registry default values.  We are not trying to reload on this action.
                 //When bGetPort is set to false, mean the service is re-started from the cli which has no idea about service port information passed by user.
-                if (bGetPort) { sServicePort = 9998.ToString(); tclportSSL = 5783; tclportNonSSL = 5782; }
+                if (bGetPort) { sServicePort = ConstData.CONN_PORT_DEFAULT.ToString(); tclportSSL = ConstData.TCL_SSL_PORT; tclportNonSSL = ConstData.TCL_NON_SSL_PORT; }
 
                 try
                 {
                     Microsoft.Win32.RegistryKey regkey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZENTETRA\\RMWEBACCESS");
                     if (bGetPort)
                     {
-                        sServicePort = (string)regkey.GetValue("Port", 9998.ToString());
-                        tclportSSL = (int)regkey.GetValue("TCLSSLPort", 5783);
-                        tclportNonSSL = (int)regkey.GetValue("TCLNonSSLPort", 5782);
+                        sServicePort = (string)regkey.GetValue("Port", ConstData.CONN_PORT_DEFAULT.ToString());
+                        tclportSSL = (int)regkey.GetValue("TCLSSLPort", ConstData.TCL_SSL_PORT);
+                        tclportNonSSL = (int)regkey.GetValue("TCLNonSSLPort", ConstData.TCL_NON_SSL_PORT);
                     }
-                    CalvivoGlobResObj.SetSessionTimeOut((int)regkey.GetValue("SessTimeout", 5));
+                    CalvivoGlobResObj.SetSessionTimeOut((int)regkey.GetValue("SessTimeout", ConstData.SESSION_TIMEOUT_DEFAULT_HOUR));
                     regkey.Close();
                 }
                 catch (Exception) { }

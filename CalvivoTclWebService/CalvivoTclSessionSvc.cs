@@ -38,7 +38,7 @@ namespace CalvivoTclWebService
 		/// Milliseconds; -1 means never time out. Any value &lt;= 0 makes the monitor only poll for
 		/// termination every 5 seconds.
 		/// </summary>
-		public int iTclConnTimeout = 300000;	// datetime in miniSeconds; default timeout is 5 minutes
+		public int iTclConnTimeout = ConstData.TCL_TIMEOUT_DEFAULT_MILISEC;	// datetime in miniSeconds; default timeout is 5 minutes
 		public BackgroundWorker svcTclConnMonitorWorker = new BackgroundWorker();
 
 		AutoResetEvent TerminateWorkerHandle = new AutoResetEvent(false);
@@ -242,7 +242,7 @@ namespace CalvivoTclWebService
 				while (true) {
 					// Wakes every 5 minutes to expire idle sessions, or at once when
 					// ReleaseResources signals shutdown.
-					if (TerminateSessPoolWorkerHandle.WaitOne(300000, false)) {
+					if (TerminateSessPoolWorkerHandle.WaitOne(ConstData.SESSION_MONITOR_INTERVAL, false)) {
 						lock (lockSessObject) {
 							// Bugid 27913 - when it's time to terminat ethe host, we need to close all open TCL sessions before exit to re-cycle port numbers
 							foreach (KeyValuePair<string, CalvivoTclSessionSvc> tclSession in sessionPool) {

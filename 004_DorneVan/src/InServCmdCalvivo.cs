@@ -137,7 +137,7 @@ namespace DorneVan
                     loginInfo.Signature = sSignature;
                 }
                 //--- Initialized only once
-                isInit = CalvivoTclLoginSvc.IsInitailized;
+                isInit = CalvivoTclLoginSvc.IsInitialized;
                 // Only the first instance starts the endpoint, and it turns off session and
                 // keep-alive timeouts so long-running recovery steps do not lose the session.
                 if (isInit == false)
