@@ -15,7 +15,7 @@ public sealed class Cli : IDisposable
 
     public Cli()
     {
-        string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "004_DorneVan", "registry");
+        string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "DorneVan", "registry");
         foreach (string f in Directory.GetFiles(shipped, "*", SearchOption.AllDirectories))
         {
             string to = Path.Combine(Registry, f.Substring(shipped.Length + 1));
