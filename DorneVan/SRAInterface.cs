@@ -33,9 +33,9 @@ namespace DorneVan
 
                 try
                 {
-                    string instanceName = "";
-                    string castrName = "";
-                    string hpVersion = "";
+                    string sModel = "";
+                    string sArrayId = "";
+                    string sName = "";
                     string resultData = "";
                     //Store the rclink which onnects to the target group
                     ArrayList RCInfoList = new ArrayList();
@@ -46,7 +46,7 @@ namespace DorneVan
                     FenroRix.CheckFailoverParameters  checkFailoverParametersXml = (FenroRix.CheckFailoverParameters)aMgmClass.xmlCmd.Item;
 
                     // Call the Common ssh function to check the SRM readyness.
-                    retVal = aMgmClass.CheckInServConnectivity( ref instanceName, ref castrName, ref hpVersion, ref resultData  );
+                    retVal = aMgmClass.CheckInServConnectivity( ref sModel, ref sArrayId, ref sName, ref resultData  );
                     if ( retVal != ( int )RetCode.SUCCESS )
                     {
                         throw new CalvivoSRAException( resultData  );
@@ -54,7 +54,7 @@ namespace DorneVan
                     // The array reached over the connection must be the one named in the request.
                     // Otherwise retVal is set to DIFFARRAY before throwing, so the outer catch
                     // keeps that code instead of replacing it with UNEXCPECTEDERROR.
-                    if ( !castrName.Equals( checkFailoverParametersXml.ArrayId ) )
+                    if ( !sArrayId.Equals( checkFailoverParametersXml.ArrayId ) )
                     {
                         retVal = ( int )RetCode.DIFFARRAY;
                         throw new CalvivoSRAException( checkFailoverParametersXml.ArrayId );
@@ -79,14 +79,14 @@ namespace DorneVan
                         throw new CalvivoSRAException(resultData);
                     }
                     Dictionary<string,RCInfo> rcGroups = new Dictionary<string,RCInfo>();
-                    // The empty string and castrName are passed positionally, so their order must
+                    // The empty string and sArrayId are passed positionally, so their order must
                     // match GetDetailRCInformation. RCInfoList is filled here and is the only
                     // source the group loop searches.
                     retVal = aMgmClass.GetDetailRCInformation(ref RCInfoList, 
                         ref rcGroups, 
                         allInitArrayVVs, 
                         "",
-                        castrName, 
+                        sArrayId, 
                         ref resultData);
                     if(retVal != (int)RetCode.SUCCESS)
                     {
@@ -474,9 +474,9 @@ namespace DorneVan
 
                 try
                 {
-                    string instanceName = "";
-                    string castrName = "";
-                    string hpVersion = "";
+                    string sModel = "";
+                    string sArrayId = "";
+                    string sName = "";
                     string resultData = "";
                     //Store the rclink which onnects to the target group
                     ArrayList targetRCList = new ArrayList();
@@ -489,12 +489,12 @@ namespace DorneVan
                     FenroRix.CheckFailoverParameters checkFailoverParametersXml = (FenroRix.CheckFailoverParameters)aMgmClass.xmlCmd.Item;
 
                     // Call the Common ssh function to check the SRM readyness.
-                    retVal = aMgmClass.CheckInServConnectivity( ref instanceName, ref castrName, ref hpVersion, ref resultData  );
+                    retVal = aMgmClass.CheckInServConnectivity( ref sModel, ref sArrayId, ref sName, ref resultData  );
                     if ( retVal != ( int )RetCode.SUCCESS )
                     {
                         throw new CalvivoSRAException( resultData  );
                     }
-                    if ( !castrName.Equals( checkFailoverParametersXml.ArrayId ) )
+                    if ( !sArrayId.Equals( checkFailoverParametersXml.ArrayId ) )
                     {
                         retVal = ( int )RetCode.DIFFARRAY;
                         throw new CalvivoSRAException( checkFailoverParametersXml.ArrayId );
@@ -523,7 +523,7 @@ namespace DorneVan
                         ref rcGroups, 
                         allInitArrayVVs, 
                         "",
-                        castrName, 
+                        sArrayId, 
                         ref resultData);
                     if(retVal != (int)RetCode.SUCCESS)
                     {
@@ -699,9 +699,9 @@ namespace DorneVan
 
                 try
                 {
-                    string instanceName = "";
-                    string castrName = "";
-                    string hpVersion = "";
+                    string sModel = "";
+                    string sArrayId = "";
+                    string sName = "";
                     string resultData = "";
                     //Store the rclink which onnects to the target group
                     ArrayList targetRCList = new ArrayList();
@@ -713,12 +713,12 @@ namespace DorneVan
                     FenroRix.TestFailoverStopParameters testFailoverStopParametersXml = (FenroRix.TestFailoverStopParameters)aMgmClass.xmlCmd.Item;
 
                     // Call the Common ssh function to check the SRM readyness.
-                    retVal = aMgmClass.CheckInServConnectivity( ref instanceName, ref castrName, ref hpVersion, ref resultData  );
+                    retVal = aMgmClass.CheckInServConnectivity( ref sModel, ref sArrayId, ref sName, ref resultData  );
                     if ( retVal != ( int )RetCode.SUCCESS )
                     {
                         throw new CalvivoSRAException( resultData  );
                     }
-                    if ( !castrName.Equals( testFailoverStopParametersXml.ArrayId ) )
+                    if ( !sArrayId.Equals( testFailoverStopParametersXml.ArrayId ) )
                     {
                         retVal = ( int )RetCode.DIFFARRAY;
                         throw new CalvivoSRAException( testFailoverStopParametersXml.ArrayId );
@@ -747,7 +747,7 @@ namespace DorneVan
                         ref rcGroups, 
                         allInitArrayVVs, 
                         "",
-                        castrName, 
+                        sArrayId, 
                         ref resultData);
                     if(retVal != (int)RetCode.SUCCESS)
                     {
@@ -802,10 +802,10 @@ namespace DorneVan
                         // without throwing, so the remaining groups are still processed.
                         if (!bFound)
                         {
-                            int retostgoup = (int)RetCode.NODATAFOUND;
-                            cliLog.writeMessage(FenroRix.LogLevel.error, testFailoverStopParametersXml.TargetGroups[iLoop].key, retostgoup);
+                            int iGroupErrCode = (int)RetCode.NODATAFOUND;
+                            cliLog.writeMessage(FenroRix.LogLevel.error, testFailoverStopParametersXml.TargetGroups[iLoop].key, iGroupErrCode);
                             targetDeviceStatusResultsXml.TargetGroups[iLoop].Items = new object[1];
-                            targetDeviceStatusResultsXml.TargetGroups[iLoop].Items[0] = aMgmClass.GenerateErrorElement(retostgoup, testFailoverStopParametersXml.TargetGroups[iLoop].key);
+                            targetDeviceStatusResultsXml.TargetGroups[iLoop].Items[0] = aMgmClass.GenerateErrorElement(iGroupErrCode, testFailoverStopParametersXml.TargetGroups[iLoop].key);
                         }
                     }
                     // As in the check commands, every listed device gets a MIXDEVICES error, keyed

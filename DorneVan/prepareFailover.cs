@@ -21,10 +21,10 @@ namespace DorneVan
 
                 try
                 {
-                    string sessionKey = "";
+                    string sessionArrayModel = "";
                     string sessionArrayId = "";
                     string sessionArrayName = "";
-                    string sessionArrayVersion = "";
+                    string sTargetRCSys = "";
                     string errorMsg = "";
                     ArrayList remoteInfoList = new ArrayList();
                     ArrayList existingVVList = new ArrayList();
@@ -32,7 +32,7 @@ namespace DorneVan
                     xmlCmd = (PrepareFailoverParameters)(aMgmClass.xmlCmd).Item;
 
                     if ((resultCode = aMgmClass.CheckInServConnectivity(
-                        ref sessionKey,
+                        ref sessionArrayModel,
                         ref sessionArrayId,
                         ref sessionArrayName,
                         ref errorMsg)) != 0)
@@ -68,7 +68,7 @@ namespace DorneVan
                             ref remoteInfoList,
                             ref rcPool,
                             existingVVList,
-                            sessionArrayVersion,
+                            sTargetRCSys,
                             sessionArrayId,
                             ref errorMsg)) != 0)
                         {

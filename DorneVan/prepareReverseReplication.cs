@@ -23,9 +23,9 @@ namespace DorneVan
 
                 try
                 {
-                    string susArrayId = "";
+                    string activeArrayModel = "";
                     string activeArrayId = "";
-                    string activeArrayVersion = "";
+                    string activeArrayName = "";
                     string extraInfo = "";
                     string peerArrayName = "";
                     Dictionary<string, string> peerNameIdPair = null;
@@ -36,7 +36,7 @@ namespace DorneVan
                     ConfigureReplicationParameters reqInfo = (ConfigureReplicationParameters)aMgmClass.xmlCmd.Item;
 
                 // Do common array checking first
-                    errorCode = aMgmClass.CheckInServConnectivity(ref susArrayId, ref activeArrayId, ref activeArrayVersion, ref extraInfo);
+                    errorCode = aMgmClass.CheckInServConnectivity(ref activeArrayModel, ref activeArrayId, ref activeArrayName, ref extraInfo);
                     if (errorCode != 0)
                         throw new CalvivoSRAException(extraInfo);
 
@@ -127,7 +127,6 @@ namespace DorneVan
                             // with a matching name is handled.
                             foreach(RCInfo rcGroup in rcInfoList)
                             {
-                                ArrayList tmpArryaList = new ArrayList();
                                 if (rcGroup.sRCGroupName.Equals(reqInfo.ConsistencyGroups[i].id))
                                 {
                                     if (!bToClearDRStateInReg)

@@ -34,10 +34,10 @@ namespace DorneVan
 
                 try
                 {
-                    string sCode = "";
+                    string sName = "";
                     string sArrayId = "";
                     string sErrMsg = "";
-                    string sIPAddress = "";
+                    string sModel = "";
                     String sPeerArrayId = "";
 
                     Dictionary<string, string> listTargetSysInfo = null;
@@ -53,7 +53,7 @@ namespace DorneVan
                     //
                     // Check if IP address is valid and CLI credentials are correct
                     //
-                    if ((nRetCode = aMgmClass.CheckInServConnectivity(ref sIPAddress, ref sArrayId, ref sCode, ref sErrMsg)) != (int)rmWarningId.SUCCEEDED)
+                    if ((nRetCode = aMgmClass.CheckInServConnectivity(ref sModel, ref sArrayId, ref sName, ref sErrMsg)) != (int)rmWarningId.SUCCEEDED)
                     {
                         throw new CalvivoSRAException(sErrMsg);
                     }

@@ -35,12 +35,11 @@ namespace DorneVan
 					string sInServModelName = "";
 					string sInServSysSerialNum = "";
 					string sInServName = "";
-					string sInServConRetCode = "";
 					string sErrDesc = "";
 					string sTgtSysName = "";
 					Dictionary<string, string> dKnownTgtSysInfo = null;
 					ArrayList listGroupId = new ArrayList();
-					ArrayList listEndpointIpAddress = new ArrayList();
+					ArrayList listVVInfo = new ArrayList();
 
 					aMgmClass.UpdateStatusFile(0);
 					// The request item is cast straight to SyncOnceParameters; any other request
@@ -49,7 +48,7 @@ namespace DorneVan
 					/// Check_if_InFrom the destination array is having the replication software are all valid accessible
 					if ((iErrCode = aMgmClass.CheckInServConnectivity(
 							ref sInServModelName, ref sInServSysSerialNum, 
-							ref sInServConRetCode, ref sErrDesc)) != 0) {
+							ref sInServName, ref sErrDesc)) != 0) {
 						throw new CalvivoSRAException(sErrDesc);
 					}
 					aMgmClass.UpdateStatusFile(10);
@@ -87,14 +86,14 @@ namespace DorneVan
 						throw new CalvivoSRAException(xmlSyncOnceParams.PeerArrayId);
 					}
 					/// List ConsisitGroup per Volume bases.
-					if ((iErrCode = aMgmClass.GetInServVVInformation(ref listEndpointIpAddress, ref sErrDesc)) != 0) {
+					if ((iErrCode = aMgmClass.GetInServVVInformation(ref listVVInfo, ref sErrDesc)) != 0) {
 						throw new CalvivoSRAException(sErrDesc);
 					}
 					Dictionary<string, RCInfo> dictRcGroups = new Dictionary<string, RCInfo>();
 					// listGroupId receives the RCInfo entries that are searched below;
 					// dictRcGroups is filled but not read here.
 					if ((iErrCode = aMgmClass.GetDetailRCInformation(ref listGroupId, ref dictRcGroups, 
-				    		listEndpointIpAddress, sTgtSysName, sInServSysSerialNum, ref sErrDesc)) != 0){
+				    		listVVInfo, sTgtSysName, sInServSysSerialNum, ref sErrDesc)) != 0){
 						throw new CalvivoSRAException(sErrDesc);
 					}
 					// A request without any items is rejected with 1073, using "Items" as the
@@ -139,11 +138,11 @@ namespace DorneVan
 							try {
 								foreach (RCInfo structRcGroupInfo in listGroupId) {
 									ArrayList listSucceedSyncedVV = new ArrayList();
-									string lockedRCGDescSrc = "";
+									string sSyncId = "";
 									if (structRcGroupInfo.sRCGroupName.Equals(xmlConsistencyGroups.ConsistencyGroup[j].id)) { 
 										// A nonzero value is the warning code 500, used when a
 										// group is still syncing and the caller should poll again.
-										int iDelaySyncPrepair = 0;
+										int iSyncWarningCode = 0;
 										ResponseElement.DeviceSync taskDeviceSync = new ResponseElement.DeviceSync();
 										taskDeviceSync.status = ResponseElement.DeviceSyncStatus.inProgress;
 
@@ -181,7 +180,7 @@ namespace DorneVan
 													}
 												} else { // Keep polling for sync status next time
 													listSucceedSyncedVV.Add("syncing-" + structRcGroupInfo.sRCGroupName);
-													iDelaySyncPrepair = 500;
+													iSyncWarningCode = 500;
 												}
 												// A periodic group reports 0 progress even after a
 												// sync is triggered, so it never shows as completed
@@ -197,7 +196,7 @@ namespace DorneVan
 												else {
 													listSucceedSyncedVV.Add("syncing-" + structRcGroupInfo.sRCGroupName);
 													taskDeviceSync.Progress = "0";
-													iDelaySyncPrepair = 500;
+													iSyncWarningCode = 500;
 												}
 											}
 										}
@@ -230,30 +229,30 @@ namespace DorneVan
 										for (int k = 0; k < listSucceedSyncedVV.Count; k++) {
 											if (k == 0) {
 												if (listSucceedSyncedVV[k].ToString().StartsWith("sync")) {
-													lockedRCGDescSrc = (string) listSucceedSyncedVV[k];
+													sSyncId = (string) listSucceedSyncedVV[k];
 												} else {
-													lockedRCGDescSrc = "syncing-" + (string) listSucceedSyncedVV[k];
+													sSyncId = "syncing-" + (string) listSucceedSyncedVV[k];
 												}
 											} else { 
-												lockedRCGDescSrc += ":" + (string) listSucceedSyncedVV[k];
+												sSyncId += ":" + (string) listSucceedSyncedVV[k];
 											}
 										}
-										taskDeviceSync.id = lockedRCGDescSrc;
+										taskDeviceSync.id = sSyncId;
 										// Only a progress of "100" marks the task completed; every
 										// other state is in progress.
 										taskDeviceSync.status = taskDeviceSync.Progress.Equals("100") ?
-											(ResponseElement.DeviceSyncStatus) ResponseElement.DeviceSyncStatus.complete :
-											(ResponseElement.DeviceSyncStatus) ResponseElement.DeviceSyncStatus.inProgress;
+											ResponseElement.DeviceSyncStatus.complete :
+											ResponseElement.DeviceSyncStatus.inProgress;
 
 										// Collect return results
-										xmlSyncedCGs.ConsistencyGroup[j].Items = new object[(iDelaySyncPrepair == 0) ? 1 : 2];
+										xmlSyncedCGs.ConsistencyGroup[j].Items = new object[(iSyncWarningCode == 0) ? 1 : 2];
 										xmlSyncedCGs.ConsistencyGroup[j].Items[0] = taskDeviceSync;
-										if (iDelaySyncPrepair != 0) {
+										if (iSyncWarningCode != 0) {
 											ResponseElement.Warnings xmlSyncWarningList = new ResponseElement.Warnings();
 											xmlSyncWarningList.Warning = new ResponseElement.Error[1];
-											xmlSyncWarningList.Warning[0] = aMgmClass.GenerateErrorElement(iDelaySyncPrepair, structRcGroupInfo.sRCGroupName);
+											xmlSyncWarningList.Warning[0] = aMgmClass.GenerateErrorElement(iSyncWarningCode, structRcGroupInfo.sRCGroupName);
 											xmlSyncedCGs.ConsistencyGroup[j].Items[1] = xmlSyncWarningList;
-											cliLog.writeMessage(RequestElement.LogLevel.warning, structRcGroupInfo.sRCGroupName, iDelaySyncPrepair);
+											cliLog.writeMessage(RequestElement.LogLevel.warning, structRcGroupInfo.sRCGroupName, iSyncWarningCode);
 										}
 										bIsFoundInKnownRC = true;
 										// Group names are matched once; later entries with the
