@@ -27,7 +27,7 @@ namespace DorneVan
         /// Static, so all instances share the one endpoint host started by the first constructor
         /// that finds the service uninitialized.
         /// </summary>
-        private static CalvivoGlobalResource CalvivoWebHost;
+        private static CalvivoGlobalResource CalvivoGlobResObj;
         private string sSessID = "";
 
         //--- operation result
@@ -42,7 +42,7 @@ namespace DorneVan
         /// </summary>
         private string[] ExtractTclListItems(string inp)
         {
-            string[] outputArry;
+            string[] outputArray;
             string testString = inp.Trim();
             // Anything not wrapped in one outer pair of braces is rejected rather than parsed.
             if (!testString.StartsWith("{") || !testString.EndsWith("}"))
@@ -57,7 +57,7 @@ namespace DorneVan
             // An empty list "{}" or "{   }" yields a zero-length array, not an error.
             if (String.IsNullOrEmpty(testString))
             {
-                outputArry = new string[0];
+                outputArray = new string[0];
             }
             else
             {
@@ -70,14 +70,14 @@ namespace DorneVan
                 }
                 // Each repetition of the Items group adds one capture, so the capture count is the
                 // item count.
-                outputArry = new string[mc[0].Groups["Items"].Captures.Count];
+                outputArray = new string[mc[0].Groups["Items"].Captures.Count];
 
                 for (int i = 0; i < mc[0].Groups["Items"].Captures.Count; i++)
                 {
-                    outputArry[i] = mc[0].Groups["Items"].Captures[i].Value.Trim();    
+                    outputArray[i] = mc[0].Groups["Items"].Captures[i].Value.Trim();    
                 }
             }
-            return outputArry;
+            return outputArray;
         }
         /// <summary>
         /// Balancing-group pattern: an item is either a brace block whose inner "{" and "}" are
@@ -120,20 +120,20 @@ namespace DorneVan
         /// whether the shared endpoint already existed before this call; pass the same value to
         /// CloseCalvivoConnection.
         /// </summary>
-        public InServCmdCalvivo(string sInServName, string sUserName, string sPassword, string sSignature, bool bUserSSL, ref bool isInit)
+        public InServCmdCalvivo(string sInServName, string sUserName, string sPassword, string sSignature, bool bUseSSL, ref bool isInit)
         {
             using (new funcTrace())
             {
                 StringBuilder sb = new StringBuilder();
                 // If encryption fails, loginInfo keeps its defaults and the session request below
                 // still runs with them.
-                if (CalvivoCrypto.GenerateEncryptedDecryptedString(true, sPassword, sb, 512))
+                if (CalvivoCrypto.GenerateEncryptedDecryptedString(true, sPassword, sb, CalvivoCrypto._MAX_STRING_LENGTH))
                 {
                     loginInfo.InServ = sInServName;
                     loginInfo.User = sUserName;
                     loginInfo.Password = sb.ToString();
                     loginInfo.PassType = PasswordType.AESEncrypt;
-                    loginInfo.UseSSL = bUserSSL;
+                    loginInfo.UseSSL = bUseSSL;
                     loginInfo.Signature = sSignature;
                 }
                 //--- Initialized only once
@@ -142,12 +142,12 @@ namespace DorneVan
                 // keep-alive timeouts so long-running recovery steps do not lose the session.
                 if (isInit == false)
                 {
-                    CalvivoWebHost = CalvivoTclLoginSvc.StartLoginEndPoint(false);
+                    CalvivoGlobResObj = CalvivoTclLoginSvc.StartLoginEndPoint(false);
                     //--- disable session timeout
-                    CalvivoWebHost.SetSessionTimeOut(-1);
+                    CalvivoGlobResObj.SetSessionTimeOut(-1);
 
                     //--- disable keep-alive timeout
-                    CalvivoWebHost.SetCalvivoKeepAliveTimeout(-1);
+                    CalvivoGlobResObj.SetCalvivoKeepAliveTimeout(-1);
                 }
 
                 //--- always get new session
@@ -164,18 +164,18 @@ namespace DorneVan
         /// </summary>
         public void CloseCalvivoConnection(bool bIsAlreadyInit)
         {
-            // Locks the shared host so concurrent closes do not interleave. This throws if no
-            // instance has ever set CalvivoWebHost.
-            lock (CalvivoWebHost)
+            // Locks the shared resources so concurrent closes do not interleave. This throws if no
+            // instance has ever set CalvivoGlobResObj.
+            lock (CalvivoGlobResObj)
             {
                 //--- only close the session if the endpoint was already initialized
                 if (bIsAlreadyInit)
                 {
-                    CalvivoWebHost.CloseSession(sSessID);
+                    CalvivoGlobResObj.CloseSession(sSessID);
                 }
                 else
                 {
-                    CalvivoWebHost.ReleaseResources();    
+                    CalvivoGlobResObj.ReleaseResources();    
                 }
             }
         }
@@ -640,30 +640,30 @@ namespace DorneVan
         public List<DerivedEventLog> getInServEventList(ref string errMsg, EventFilter[] eventFilterList)
         {
             List<DerivedEventLog> outputList = new List<DerivedEventLog>();
-            GetEventLogResult oEventLonRes = new GetEventLogResult();
-            oEventLonRes.oEventLogTop = new EventLogTop();
-            oEventLonRes.oEventLogTop.token = "0";
-            oEventLonRes.oEventLogTop.fnum = "0";
-            oEventLonRes.oEventLogTop.nomoreevents = "0";
-            oEventLonRes.oEventLogTop.prnode = "0";
-            oEventLonRes.oEventLogTop.prstate = "0";
+            GetEventLogResult oEventLogRes = new GetEventLogResult();
+            oEventLogRes.oEventLogTop = new EventLogTop();
+            oEventLogRes.oEventLogTop.token = "0";
+            oEventLogRes.oEventLogTop.fnum = "0";
+            oEventLogRes.oEventLogTop.nomoreevents = "0";
+            oEventLogRes.oEventLogTop.prnode = "0";
+            oEventLogRes.oEventLogTop.prstate = "0";
             using (new funcTrace())
             {
                 try
                 {
                     // Each pass sends the cursor from the previous reply, so the loop ends only
                     // when the service sets nomoreevents; a reply that never does loops forever.
-                    while (oEventLonRes.oEventLogTop.nomoreevents.Equals("0"))
+                    while (oEventLogRes.oEventLogTop.nomoreevents.Equals("0"))
                     {
-                        GetEventLogResult oEventLonResDetail = null;
-                        oEventLonResDetail = calvivoSvc.GetEventLogs(loginInfo.InServ, loginInfo.User, sSessID, oEventLonRes);
-                        if (!oEventLonResDetail.RespHeader.State.Equals("OK"))
+                        GetEventLogResult oEventLogResDetail = null;
+                        oEventLogResDetail = calvivoSvc.GetEventLogs(loginInfo.InServ, loginInfo.User, sSessID, oEventLogRes);
+                        if (!oEventLogResDetail.RespHeader.State.Equals("OK"))
                         {
-                            throw new CalvivoSRAException(oEventLonResDetail.RespHeader.ErrorMessage);
+                            throw new CalvivoSRAException(oEventLogResDetail.RespHeader.ErrorMessage);
                         }
                         //--- client-side filter
                         int i;
-                        for (i = 0; i < oEventLonResDetail.oEventLogTop.evlist.Count; i++)
+                        for (i = 0; i < oEventLogResDetail.oEventLogTop.evlist.Count; i++)
                         {
                             // With no filter list every event is kept; with one, an event is kept
                             // once on its first matching filter, so overlapping filters add no
@@ -674,14 +674,14 @@ namespace DorneVan
                                     // The type match is an exact, case-sensitive ordinal compare;
                                     // the message match is a case-sensitive Contains on
                                     // lower-cased data.
-                                    if (string.Compare(oEventLonResDetail.oEventLogTop.evlist[i].type, filter.sType) == 0 &&
-                                        oEventLonResDetail.oEventLogTop.evlist[i].data.ToLower().Contains(filter.sMessage))
+                                    if (string.Compare(oEventLogResDetail.oEventLogTop.evlist[i].type, filter.sType) == 0 &&
+                                        oEventLogResDetail.oEventLogTop.evlist[i].data.ToLower().Contains(filter.sMessage))
                                         {
 
                                             // The cast requires the service to have built the
                                             // entries as DerivedEventLog; a plain EventLog makes
                                             // it throw and the whole list call fails.
-                                            DerivedEventLog destData1 = DerivedEventLog.CloneData((DerivedEventLog)oEventLonResDetail.oEventLogTop.evlist[i]);
+                                            DerivedEventLog destData1 = DerivedEventLog.CloneData((DerivedEventLog)oEventLogResDetail.oEventLogTop.evlist[i]);
 
 
                                             outputList.Add(destData1);   
@@ -690,18 +690,18 @@ namespace DorneVan
                                 }
                             }
                             else {
-                                DerivedEventLog destData1 = DerivedEventLog.CloneData((DerivedEventLog)oEventLonResDetail.oEventLogTop.evlist[i]);
+                                DerivedEventLog destData1 = DerivedEventLog.CloneData((DerivedEventLog)oEventLogResDetail.oEventLogTop.evlist[i]);
                                 outputList.Add(destData1);   
                             }
                         }
                         // Copies the returned cursor into the next request so the next call
                         // continues after this page.
-                        oEventLonRes.oEventLogTop.token = oEventLonResDetail.oEventLogTop.token;
-                        oEventLonRes.oEventLogTop.fnum = oEventLonResDetail.oEventLogTop.fnum;
-                        oEventLonRes.oEventLogTop.prnode = oEventLonResDetail.oEventLogTop.prnode;
-                        oEventLonRes.oEventLogTop.prstate = oEventLonResDetail.oEventLogTop.prstate;
-                        oEventLonRes.oEventLogTop.token = oEventLonResDetail.oEventLogTop.token;
-                        oEventLonRes.oEventLogTop.nomoreevents = oEventLonResDetail.oEventLogTop.nomoreevents;
+                        oEventLogRes.oEventLogTop.token = oEventLogResDetail.oEventLogTop.token;
+                        oEventLogRes.oEventLogTop.fnum = oEventLogResDetail.oEventLogTop.fnum;
+                        oEventLogRes.oEventLogTop.prnode = oEventLogResDetail.oEventLogTop.prnode;
+                        oEventLogRes.oEventLogTop.prstate = oEventLogResDetail.oEventLogTop.prstate;
+                        oEventLogRes.oEventLogTop.token = oEventLogResDetail.oEventLogTop.token;
+                        oEventLogRes.oEventLogTop.nomoreevents = oEventLogResDetail.oEventLogTop.nomoreevents;
                     }
                 }
                 catch (Exception ex)

@@ -30,7 +30,7 @@ namespace DorneVan
                         // The product name comes from AssemblyProductAttribute and the version
                         // from the assembly version.
                         System.Reflection.AssemblyProductAttribute p = (System.Reflection.AssemblyProductAttribute)System.Attribute.GetCustomAttribute(System.Reflection.Assembly.GetExecutingAssembly(), typeof(System.Reflection.AssemblyProductAttribute));
-                        cliLog.exitWithMessage(FenroRix.LogLevel.info, "\n" + p.Product.ToString() + " version " + sVersion, 0);
+                        cliLog.exitWithMessage(FenroRix.LogLevel.info, "\n" + p.Product + " version " + sVersion, 0);
                         break;
                     case "-xml":
                     case "xml":        
@@ -258,11 +258,11 @@ namespace DorneVan
                         break;
                 }
             }
-            catch (Exception cliAppExecptionInfo)
+            catch (Exception cliAppExceptionInfo)
             {
                 // Any exception that escapes a command prints only its message, and the exit code
                 // tells the failure.
-                System.Console.WriteLine("Error Occurred : " + cliAppExecptionInfo.Message);
+                System.Console.WriteLine("Error Occurred : " + cliAppExceptionInfo.Message);
                 Environment.Exit(-1);
             }
 
@@ -291,8 +291,7 @@ namespace DorneVan
         /// </summary>
         private static string AlignOutputText(string inputString, int colWidth, TextAlignment textAlign, char charOptFillChar)
         {
-            char chPad = ' ';
-            chPad = charOptFillChar;
+            char chPad = charOptFillChar;
             switch (textAlign)
             {
                 case TextAlignment.left:

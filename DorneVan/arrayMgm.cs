@@ -3401,10 +3401,10 @@ namespace DorneVan
                             // Offsets have the form sign plus HHMM. "+0530" gives hours "05" and
                             // minutes "30". Offsets with '-' are added and the rest subtracted, so
                             // "2010-10-05 18:27:33 CST" (-0600) becomes 2010-10-06 00:27:33.
-                            string sMinite = sTimeZone[1].Substring(3, 2);
+                            string sMinute = sTimeZone[1].Substring(3, 2);
 
                             // Define time span object for future calculation
-                            TimeSpan timeSpan = new TimeSpan(Convert.ToInt32(sHour), Convert.ToInt32(sMinite), 0);
+                            TimeSpan timeSpan = new TimeSpan(Convert.ToInt32(sHour), Convert.ToInt32(sMinute), 0);
 
                             // Check if default timezone of VC
                             if (sTimeZone[1].Contains("-"))

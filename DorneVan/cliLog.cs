@@ -345,7 +345,7 @@ namespace DorneVan
             writeMessageInner(sInternalFuncName, iMsgLogLevel, true, sOptionalMsg, iMessageCode);
         }
 
-        public static void AlwaysFileContent(string filaPath)
+        public static void AlwaysFileContent(string filePath)
         {
             StackFrame callerFrame = new StackFrame(1, true);
             StackTrace trace = new StackTrace(callerFrame);
@@ -358,7 +358,7 @@ namespace DorneVan
                 WriteToLogFile("[" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") +
                 " '" + sInternalFuncName + "' ZENTETRA_9999 " +
                  LogLevel.info.ToString() + " (id=" + Process.GetCurrentProcess().Id.ToString() + ")]  ", false);
-                WriteToLogFile(filaPath,true);
+                WriteToLogFile(filePath,true);
             }
             catch (Exception exc)
             {

@@ -84,15 +84,15 @@ namespace DorneVan
                     xmlArrays.Array[0].ReplicationSoftware = new GalvoNex.ReplicationSoftware();
                     xmlArrays.Array[0].ReplicationSoftware.Name = "ZENTETRA Remote Copy";
                     /// Check SRA Interface version compatibility
-                    int iPrima3CliVesion = 0;
+                    int iPrima3CliVersion = 0;
                     // Return values: 0 means the version is not supported, 1 means it is
                     // supported, and anything above 1 is an error code reported as it stands.
-                    if ((iPrima3CliVesion = aMgmClass.CheckInFormVersion(arrayMgm.sraSupportedVersions[0], ref szCliversion, ref sErrDesc)) > 1)
+                    if ((iPrima3CliVersion = aMgmClass.CheckInFormVersion(arrayMgm.sraSupportedVersions[0], ref szCliversion, ref sErrDesc)) > 1)
                     {
-                        iErrCode = iPrima3CliVesion;
+                        iErrCode = iPrima3CliVersion;
                         throw new CalvivoSRAException(sErrDesc);
                     }
-                    if (iPrima3CliVesion == 0) 
+                    if (iPrima3CliVersion == 0) 
                     {
                         // On an unsupported version the error argument is the version string
                         // itself rather than sErrDesc.

@@ -778,7 +778,6 @@ namespace DorneVan
         public funcTrace()
         {
             StackFrame callerFrame = new StackFrame(1, true);
-            new StackTrace(callerFrame);
             sMethodName = callerFrame.GetMethod().ReflectedType.Name + "." + callerFrame.GetMethod().Name;
             cliLog.writeMessageInner(sMethodName, FenroRix.LogLevel.verbose, true, "", 3030);
         }
