@@ -14,8 +14,7 @@ namespace DorneVan
         /// </summary>
         public static DerivedEventLog CloneData(DerivedEventLog srcData)
         {
-            DerivedEventLog destData = (DerivedEventLog)srcData.MemberwiseClone();
-            return destData;
+            return (DerivedEventLog)srcData.MemberwiseClone();
         }
     }
 }

@@ -5,7 +5,7 @@ namespace DorneVan
     using System.Collections.Generic;
 
     /// <summary>
-    /// Steps that the handlers added beside the shipped ones share.
+    /// Steps that several handlers share.
     /// </summary>
     public static class HandlerSteps
     {

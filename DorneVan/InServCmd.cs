@@ -96,9 +96,9 @@ namespace DorneVan
 
 			lock(InServErrorQueue)
 			{
-				IEnumerator enumInServOutputQueue = (IEnumerator) InServErrorQueue.GetEnumerator();
-				while(enumInServOutputQueue.MoveNext() == true)
-					szStdErrStr += (string) enumInServOutputQueue.Current;
+				IEnumerator enumInServErrorQueue = InServErrorQueue.GetEnumerator();
+				while(enumInServErrorQueue.MoveNext() == true)
+					szStdErrStr += (string) enumInServErrorQueue.Current;
 			}
 			return szStdErrStr;
 		}
