@@ -175,7 +175,6 @@ namespace DorneVan
 
                         int iSize = 0;
                         int iCnt = 0;
-                        arrayMgm logMgr = new arrayMgm();
                         
 
                         string size = Usage.getCommandLineArg(args, "-size");

@@ -279,7 +279,6 @@ namespace DorneVan
                     }
                     foreach (TalteNia.InServVV vvItem in vvResult.oInServVV)
                     {
-                        VvInfo vvInfo = new VvInfo();
                         // The prefix test is case-sensitive.
                         if (vvItem.name.StartsWith("SRM_RO_"))
                         {
@@ -498,7 +497,6 @@ namespace DorneVan
                                 // it.
                                 i++;
 
-                                RCInfo rcInfo = new RCInfo();
                                 string[] contentArray;
                                 if ((contentArray = outstring[i].Split(new char[] { ',', '\r' })) != null)
                                 {
@@ -1375,7 +1373,6 @@ namespace DorneVan
                 {
                     //max 12 hours for startrcopygroup
                     DateTime dtTimeOut = System.DateTime.Now;
-                    DateTime dtStartTime = System.DateTime.Now;
                     using EventWaitHandle evhWait = new EventWaitHandle(false, EventResetMode.ManualReset);
 
                     dtTimeOut = dtTimeOut.AddMinutes(MAX_PROMOTE_WAIT_TIMEOUT);
@@ -1456,11 +1453,8 @@ namespace DorneVan
             {
                 int iRetCode = 0;
 
-                DateTime dtStartTime = DateTime.Now;
                 DateTime dtTimeOut = DateTime.Now;
                 using EventWaitHandle evhWait = new EventWaitHandle(false, EventResetMode.ManualReset);
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
                 // bIsInterrupted starts true and is cleared only when a full round finds no member
                 // promoting. Leaving the loop through the deadline therefore reports
                 // promoteWaitTimedOut.
@@ -1871,7 +1865,7 @@ namespace DorneVan
                                 string[] contentMap = null;
                                 int targetNameIndex = -1, targetStatIndex = -1,
                                     targetRoleIndex = -1, targetModeIndex = -1,
-                                    targetGroupNameIndex = -1, targetIDIndex = -1;
+                                    targetGroupNameIndex = -1;
                                 if ((contentMap = outstring[i].Split(new char[] { ',', '\r', ' ' }, StringSplitOptions.RemoveEmptyEntries)) != null)
                                 {
                                     for (int iMap = 0; iMap < contentMap.Length; iMap++)
@@ -2858,8 +2852,6 @@ namespace DorneVan
                     try
                     {
                         //Loop through all the volumes in the remote copy group, call promote on each
-                        StringBuilder stdOut = new StringBuilder();
-                        StringBuilder stdErr = new StringBuilder();
                         String taskid = "";
                         foreach (RCMember rc in rcGroup.listRCMember)
                         {
@@ -2940,9 +2932,6 @@ namespace DorneVan
                         //Create a list of volumes to be roll back to, and then roll back
                         try
                         {
-                            StringBuilder stdOut = new StringBuilder();
-                            StringBuilder stdErr = new StringBuilder();
-
                             // Rollback only covers members whose promote was started.
                             foreach (KeyValuePair<String, String> kvp in promoteTaskList)
                             {
@@ -3602,8 +3591,6 @@ namespace DorneVan
             using (new funcTrace())
             {
                 int iRetCode = (int)DorneVanErrorCodes.retSucc;
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
 
                 try
                 {
@@ -3644,8 +3631,6 @@ namespace DorneVan
             using (new funcTrace())
             {
                 int iRetCode = (int)DorneVanErrorCodes.retSucc;
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
 
                 try
                 {
@@ -4021,8 +4006,6 @@ namespace DorneVan
             {
                 sMessageType = "CLI";
             }
-            DateTime now = System.DateTime.Now;
-            String nowstring = String.Format("{0:MM/dd/yyyy HH:mm}", now);
             // Same ranges as GetCustomMessageTagName; null when the resource is missing.
             return MessageString.ResourceManager.GetString(sMessageType + iStringCode.ToString());
         }
@@ -4709,8 +4692,6 @@ namespace DorneVan
             {
                 int iRetCode = (int)DorneVanErrorCodes.retSucc;
 
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
 
                 try
                 {
@@ -4757,8 +4738,6 @@ namespace DorneVan
             {
                 int iRetCode = (int)DorneVanErrorCodes.retSucc;
 
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
 
                 try
                 {
@@ -5124,8 +5103,6 @@ namespace DorneVan
             using (new funcTrace())
             {
                 int iRetCode = (int)DorneVanErrorCodes.retSucc;
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
 
                 int iRet = 0;
                 try
@@ -5181,8 +5158,6 @@ namespace DorneVan
             using (new funcTrace())
             {
                 int iRetCode = (int)DorneVanErrorCodes.retSucc;
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
 
                 try
                 {
@@ -5250,8 +5225,6 @@ namespace DorneVan
             using (new funcTrace())
             {
                 int iRetCode = (int)DorneVanErrorCodes.retSucc;
-                StringBuilder stdOut = new StringBuilder();
-                StringBuilder stdErr = new StringBuilder();
 
                 try
                 {

@@ -329,7 +329,6 @@ namespace DorneVan
             // Frame 1 is the direct caller of this method, so the logged name is that caller's
             // Class.Method; calling through another wrapper would record the wrapper instead.
             StackFrame callerFrame = new StackFrame(1, true);
-            StackTrace trace = new StackTrace(callerFrame);
             string sInternalFuncName = callerFrame.GetMethod().ReflectedType.Name + "." + callerFrame.GetMethod().Name;
 
             writeMessageInner(sInternalFuncName, iMsgLogLevel, false, sOptionalMsg, iMessageCode);
@@ -339,7 +338,6 @@ namespace DorneVan
             int iMessageCode)
         {
             StackFrame callerFrame = new StackFrame(1, true);
-            StackTrace trace = new StackTrace(callerFrame);
             string sInternalFuncName = callerFrame.GetMethod().ReflectedType.Name + "." + callerFrame.GetMethod().Name;
 
             writeMessageInner(sInternalFuncName, iMsgLogLevel, true, sOptionalMsg, iMessageCode);
@@ -348,7 +346,6 @@ namespace DorneVan
         public static void AlwaysFileContent(string filePath)
         {
             StackFrame callerFrame = new StackFrame(1, true);
-            StackTrace trace = new StackTrace(callerFrame);
             string sInternalFuncName = callerFrame.GetMethod().ReflectedType.Name + "." + callerFrame.GetMethod().Name;
 
             try
@@ -373,7 +370,6 @@ namespace DorneVan
         public static void Always(string Message)
         {
             StackFrame callerFrame = new StackFrame(1, true);
-            StackTrace trace = new StackTrace(callerFrame);
             string sInternalFuncName = callerFrame.GetMethod().ReflectedType.Name + "." + callerFrame.GetMethod().Name;
             string sMessage = "[" + DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fff") +
                 " '" + sInternalFuncName + "' ZENTETRA_9999 " +                
@@ -540,9 +536,8 @@ namespace DorneVan
                 tw.WriteLine();
                 tr.Close();
             }
-            catch (Exception exc)
+            catch (Exception)
             {
-                string sTemp = exc.Message;
             }
         }
 
@@ -575,7 +570,7 @@ namespace DorneVan
                             File.Delete(fileToDel.FullName);
                         }
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                         // just ignore
                     }
@@ -606,9 +601,8 @@ namespace DorneVan
                         File.Move(fileName, destFile);
                     }
                 } 
-            } catch (Exception exc)
+            } catch (Exception)
             {
-                string sMessage = exc.Message;
             }           
         }
     }
