@@ -24,9 +24,9 @@ namespace DorneVan
 	        
 				try
 				{
-					string sArrayID = SemConst.sEmptyStr;
-					string sArraySN = SemConst.sEmptyStr;
 					string sArrayModel = SemConst.sEmptyStr;
+					string sArraySN = SemConst.sEmptyStr;
+					string sArrayName = SemConst.sEmptyStr;
 					string sErrDesc = SemConst.sEmptyStr;
 					string sPeerArrayID = SemConst.sEmptyStr;
 					Dictionary<string, string> dictRC = null;	//key is CliUser:ip, element is systemID
@@ -41,7 +41,7 @@ namespace DorneVan
 					FenroRix.QuerySyncStatusParameters qsParam = 
 						(FenroRix.QuerySyncStatusParameters)aMgmClass.xmlCmd.Item;
 		    
-					if ((iRet = aMgmClass.CheckInServConnectivity(ref sArrayID, ref sArraySN, ref sArrayModel,
+					if ((iRet = aMgmClass.CheckInServConnectivity(ref sArrayModel, ref sArraySN, ref sArrayName,
 						ref sErrDesc)) != SemConst.iSUCCESS)
 						throw new CalvivoSRAException(sErrDesc);
 					// The request must name the array that is actually connected. The check

@@ -30,9 +30,9 @@ namespace DorneVan
 
                     // Declare Variables
 
-                    string arraySerial = "";
+                    string arrayModel = "";
                     string arrayId = "";
-                    string arrayVersion = "";
+                    string arrayName = "";
 
                     string errString = "";
 
@@ -48,7 +48,7 @@ namespace DorneVan
                     FenroRix.ConfigureReplicationParameters configReplicationParameter = (FenroRix.ConfigureReplicationParameters)aMgmClass.xmlCmd.Item;
                     // The array id returned here must match the id in the request. Otherwise the
                     // request is rejected with 1012, and the requested id becomes the error text.
-                    if ((errorNum = aMgmClass.CheckInServConnectivity(ref arraySerial, ref arrayId, ref arrayVersion, ref errString)) != 0)
+                    if ((errorNum = aMgmClass.CheckInServConnectivity(ref arrayModel, ref arrayId, ref arrayName, ref errString)) != 0)
                     {
                         throw new CalvivoSRAException(errString);
                     }
